@@ -76,8 +76,8 @@ public class DancePanel : UIBase
             m_lstDanceItem[i].ShowData();
         }
 
-        ZALTARIOAudioManager.Instance.StopBackground();
-        ZALTARIOAudioManager.Instance.PlayAudio("Bgm_Dance", true, true, AudioType.BgMusic);
+        SEHAudioManager.Instance.StopBackground();
+        SEHAudioManager.Instance.PlayAudio("Bgm_Dance", true, true, AudioType.BgMusic);
 
         if (SingletonNoMono<SystemCaller>.Instance.IsAdvTableScreen() == 1)
         {

@@ -143,7 +143,7 @@ public class DancePanelItem : MonoBehaviour
                 PlayerData.Instance.SetDanceUnlock(id, 1);
                 PlayerData.Instance.Save();
 
-                ZALTARIOAudioManager.Instance.PlayAudio("PayCoin", false, true, AudioType.Sound);
+                SEHAudioManager.Instance.PlayAudio("PayCoin", false, true, AudioType.Sound);
 
                 (UIManage.Instance.GetPanel("GetPanel") as GetPanel).ShowDance(id);
             }

@@ -120,8 +120,8 @@ public class EndPanel : UIBase
         UIManage.Instance.GetPanel("GamePanel").Hide();
 
 
-        ZALTARIOAudioManager.Instance.StopBackground();
-        ZALTARIOAudioManager.Instance.PlayAudio("Bgm_End", true, true, AudioType.BgMusic);
+        SEHAudioManager.Instance.StopBackground();
+        SEHAudioManager.Instance.PlayAudio("Bgm_End", true, true, AudioType.BgMusic);
         
         if (SingletonNoMono<SystemCaller>.Instance.IsAdvTableScreen() == 1)
         {

@@ -64,6 +64,9 @@ public class JoystickThumb : MonoBehaviour {
     {
         if (enabled && this.gameObject.activeInHierarchy == true)
         {
+            GamePanel gamePanel = UIManage.Instance.GetPanel("GamePanel") as GamePanel;
+            if (gamePanel != null && pressed) gamePanel.OnMoveStart();
+            else if (gamePanel != null && m_bIsPressed) gamePanel.OnMoveEnd();
             m_bIsPressed = pressed;
             if (m_bIsPressed)
             {
@@ -141,6 +144,8 @@ public class JoystickThumb : MonoBehaviour {
 
 
                     m_dir = dirV3;
+                    GamePanel gamePanel = UIManage.Instance.GetPanel("GamePanel") as GamePanel;
+                    if (gamePanel != null) gamePanel.OnMove(new Vector2(m_dir.x, m_dir.z));
                 }
 
             }

@@ -68,7 +68,9 @@ public class LoadingPanel : UIBase
                 "DancePanel",
                 "GradingPanel",
                 "GetPanel",
-                "SelectPropPanel"
+                "SelectPropPanel",
+                "ExitPanel",
+                "AdvBGPanel"
             };
 
 

@@ -128,7 +128,7 @@ public class ShopSkinItem : MonoBehaviour {
                 PlayerData.Instance.SetSkinUnlock(id, 1);
                 PlayerData.Instance.Save();
                 //播放金币音效
-                ZALTARIOAudioManager.Instance.PlayAudio("PayCoin", false, true, AudioType.Sound);
+                SEHAudioManager.Instance.PlayAudio("PayCoin", false, true, AudioType.Sound);
 
                 (UIManage.Instance.GetPanel("GetPanel") as GetPanel).ShowSkin(id);
             }

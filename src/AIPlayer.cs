@@ -1,0 +1,190 @@
+using UnityEngine;
+
+/// <summary>
+/// An AI boat: always moves forward and turns smoothly toward a target, which is the next road
+/// point, a passenger nearby, or the centre when it strays past the arena edge.
+/// </summary>
+public class AIPlayer : PlayerBase {
+	//转向速度（度/秒）
+	private const float TURN_SPEED = 150f;
+	//超出这个距离就掉头回中心
+	private const float MAX_RANGE = 80f;
+	//追人距离
+	private const float CHASE_RANGE = 20f;
+	//追一个人最多多久
+	private const float CHASE_TIME = 3f;
+	//思考间隔
+	private const float THINK_TIME = 0.5f;
+
+	private Vector3 m_targetPos;
+	private bool m_bHasTarget;
+	private bool m_bBack;
+	private ItemPeople m_targetPeople;
+	private float m_fChaseTime;
+	private float m_fThinkTime;
+
+	//初始化AI
+	public void InitAI(string _name, int _soleID, int _skinID) {
+		SetPlayerName(_name);
+		SetSoleID(_soleID);
+		m_iSkinID = _skinID;
+		Init();
+		SetDirLerpTime(4f);
+		m_iCurLevel = 0;
+		InitPeopleObj(0);
+		m_animPeople.SetTrigger("Move");
+		// Spread out at the start instead of all meeting in the middle.
+		SetTarget(new Vector3(Random.Range(-60f, 60f), 0, Random.Range(-60f, 60f)));
+	}
+
+	//重新放置（玩家复活时远离玩家）
+	public void ResetPos(Vector3 _pos, Vector3 _euler) {
+		transform.position = _pos;
+		transform.eulerAngles = _euler;
+		m_dir = Vector3.zero;
+		m_bHasTarget = false;
+		m_bBack = false;
+		m_targetPeople = null;
+	}
+
+	public void AddKill() {
+		m_iKillCount++;
+	}
+
+	void Update() {
+		if(GlobalMgr.Instance.pPause || m_bDead) {
+			return;
+		}
+		Think();
+		if(m_bHasTarget) {
+			BoatRule.TurnTo(transform, m_targetPos - transform.position, TURN_SPEED);
+		}
+		// Always forward, at the current speed.
+		m_curVelocity.z = m_fMoveSpeed;
+		MoveLogic();
+		JumpAndGroundLogic();
+		BoatRule.KeepOnWater(transform, m_bJump);
+		MoveCreareTrail();
+		MoveCreareSmokeTrail();
+		PropTimeLogic();
+		RefreshLevelLogic();
+		RefreshRankingData();
+		UpdateNamePoint();
+	}
+
+	//选择目标
+	private void Think() {
+		Vector3 _pos = transform.position;
+		_pos.y = 0;
+		//超出场地：回中心
+		if(_pos.magnitude > MAX_RANGE) {
+			if(!m_bBack) {
+				m_bBack = true;
+				m_targetPeople = null;
+				SetTarget(new Vector3(Random.Range(-20f, 20f), 0, Random.Range(-20f, 20f)));
+			}
+			return;
+		}
+		m_bBack = false;
+		//到达目标后保持航向
+		if(m_bHasTarget && (m_targetPos - _pos).magnitude < 3f) {
+			m_bHasTarget = false;
+		}
+		//追人
+		if(m_targetPeople != null) {
+			m_fChaseTime += Time.deltaTime;
+			if(!m_targetPeople.IsIdle() || m_fChaseTime > CHASE_TIME) {
+				m_targetPeople = null;
+				m_bHasTarget = false;
+			} else {
+				m_targetPos = m_targetPeople.transform.position;
+			}
+		}
+		m_fThinkTime += Time.deltaTime;
+		if(m_targetPeople == null && m_fThinkTime >= THINK_TIME) {
+			m_fThinkTime = 0;
+			ItemPeople _itemPeople = ItemCreateMgr.Instance.GetNearPeople(_pos, CHASE_RANGE);
+			if(_itemPeople != null) {
+				m_targetPeople = _itemPeople;
+				m_fChaseTime = 0;
+				SetTarget(_itemPeople.transform.position);
+			}
+		}
+	}
+
+	private void SetTarget(Vector3 _pos) {
+		_pos.y = 0;
+		m_targetPos = _pos;
+		m_bHasTarget = true;
+	}
+
+	void OnTriggerEnter(Collider _other) {
+		if(m_bDead) {
+			return;
+		}
+		if(_other is CharacterController) {
+			PlayerBase _otherBoat = _other.GetComponent<PlayerBase>();
+			if(_otherBoat != null) {
+				OnCrash(_otherBoat);
+			}
+		} else if(_other.tag == "Fountain") {
+			FlySky(_other);
+		} else {
+			ItemPeople _itemPeople = _other.GetComponent<ItemPeople>();
+			if(_itemPeople != null) {
+				if(_itemPeople.Take()) {
+					m_iPeopleCount++;
+				}
+				return;
+			}
+			//路点：换一个方向（零 = 保持航向）
+			RoadPoint _roadPoint = _other.GetComponent<RoadPoint>();
+			if(_roadPoint != null && !m_bBack) {
+				Vector3 _dir = _roadPoint.GetDir();
+				if(_dir != Vector3.zero) {
+					m_targetPeople = null;
+					SetTarget(_dir);
+				}
+			}
+		}
+	}
+
+	//撞船
+	private void OnCrash(PlayerBase _other) {
+		BoatRule.CrashResult _result = BoatRule.GetCrashResult(this, _other);
+		if(_result == BoatRule.CrashResult.None) {
+			return;
+		}
+		Vector3 _otherPos = _other.transform.position;
+		ShowCrashEff((transform.position + _otherPos) * 0.5f);
+		switch(_result) {
+		case BoatRule.CrashResult.Win:
+			SetCollisionDir(_otherPos, 0.3f);
+			break;
+		case BoatRule.CrashResult.Draw:
+			SetCollisionDir(_otherPos, 0.5f);
+			StartCoroutine(DelayDropPeople());
+			break;
+		case BoatRule.CrashResult.Lose:
+			if(m_bShield) {
+				CloseShield();
+				SetCollisionDir(_otherPos, 0.6f);
+			} else {
+				BoatRule.AddKill(_other);
+				Dead();
+			}
+			break;
+		}
+	}
+
+	//泉水：飞上天
+	private void FlySky(Collider _fountain) {
+		if(!_fountain.enabled || m_bJump) {
+			return;
+		}
+		m_bFlySky = true;
+		m_bJump = true;
+		m_curVelocity.y = 20f;
+		FountainMgr.pInstance.CDStatus();
+	}
+}

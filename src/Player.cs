@@ -1,0 +1,197 @@
+using UnityEngine;
+
+/// <summary>
+/// The local player's boat: steered by the joystick through GamePanel, sinks into RevivePanel and
+/// comes back with Resurgence.
+/// </summary>
+public class Player : PlayerBase {
+	private static Player mInstance = null;
+	public static Player Instance {
+		get { return mInstance; }
+	}
+
+	//转向速度（度/秒）
+	private const float TURN_SPEED = 360f;
+	//目标方向
+	private Vector3 m_targetDir;
+
+	void Awake() {
+		mInstance = this;
+	}
+
+	void OnDestroy() {
+		if(mInstance == this) {
+			mInstance = null;
+		}
+	}
+
+	//初始化玩家，开局道具只在这里生效一次
+	public void InitPlayer(string _name, int _soleID, int _skinID) {
+		SetPlayerName(_name);
+		SetSoleID(_soleID);
+		m_iSkinID = _skinID;
+		Init();
+		SetDirLerpTime(5f);
+		m_iCurLevel = 0;
+		InitPeopleObj(0);
+		// Stopped until the joystick is first pressed.
+		m_curVelocity = Vector3.zero;
+		m_targetDir = transform.rotation * Vector3.forward;
+		if(GlobalMgr.Instance.pIsSpeedUp) {
+			OpenSpeedUp();
+		}
+		if(GlobalMgr.Instance.pIsSuper) {
+			OpenSuper();
+		}
+		if(GlobalMgr.Instance.pIsShield) {
+			OpenShield();
+		}
+		if(GlobalMgr.Instance.pIsAddPeople) {
+			m_iPeopleCount += 5;
+		}
+	}
+
+	void Update() {
+		if(GlobalMgr.Instance.pPause || m_bDead) {
+			return;
+		}
+		BoatRule.TurnTo(transform, m_targetDir, TURN_SPEED);
+		MoveLogic();
+		JumpAndGroundLogic();
+		BoatRule.KeepOnWater(transform, m_bJump);
+		MoveCreareTrail();
+		MoveCreareSmokeTrail();
+		PropTimeLogic();
+		RefreshLevelLogic();
+		RefreshRankingData();
+		UpdateNamePoint();
+	}
+
+	//按下摇杆：开船
+	public void OnMoveStart() {
+		if(m_bDead) {
+			return;
+		}
+		// Once started the boat keeps going; the joystick only steers.
+		if(m_curVelocity.z == 0) {
+			m_curVelocity.z = m_fMoveSpeed;
+		}
+		m_animPeople.SetTrigger("Move");
+	}
+
+	//摇杆方向（x,0,z）
+	public void LookAtDir(Vector3 _dir) {
+		_dir.y = 0;
+		if(m_bDead || _dir.sqrMagnitude < 0.01f) {
+			return;
+		}
+		m_targetDir = _dir.normalized;
+	}
+
+	//松开摇杆：保持航向，转完最后的方向
+	public void OnMoveEnd() {
+		if(m_bDead) {
+			return;
+		}
+		m_animPeople.SetTrigger("Idle");
+	}
+
+	//复活：浮起、开启碰撞、取消暂停、显示名牌
+	public void Resurgence() {
+		bool _bMoving = m_curVelocity.z != 0;
+		Vector3 _pos = transform.position;
+		_pos.y = 0;
+		transform.position = _pos;
+		// A new life: two passengers, no kills, no power-ups.
+		Init();
+		CloseSuper();
+		m_fMoveSpeed = 10f;
+		m_curVelocity = new Vector3(0, 0, _bMoving ? m_fMoveSpeed : 0);
+		m_dir = Vector3.zero;
+		m_controller.enabled = true;
+		m_boxCollider.enabled = true;
+		m_iCurLevel = 0;
+		InitPeopleObj(0);
+		m_animBoat.SetTrigger("Idle");
+		GlobalMgr.Instance.pPause = false;
+		GamePanel _gamePanel = UIManage.Instance.GetPanel("GamePanel") as GamePanel;
+		if(_gamePanel != null) {
+			_gamePanel.ResurgencePlayerNameItem(this);
+		}
+	}
+
+	public void AddKill() {
+		m_iKillCount++;
+	}
+
+	//沉船：暂停比赛，打开复活界面
+	protected override void Dead() {
+		base.Dead();
+		GlobalMgr.Instance.pPause = true;
+		UIManage.Instance.GetPanel("RevivePanel").Show();
+	}
+
+	protected override void PlayLevelAudio() {
+		SEHAudioManager.Instance.PlayAudio("Game_LevelUp", false, true, AudioType.Sound);
+	}
+
+	void OnTriggerEnter(Collider _other) {
+		if(m_bDead) {
+			return;
+		}
+		// Another boat reaches us through its CharacterController (once per crash).
+		if(_other is CharacterController) {
+			PlayerBase _otherBoat = _other.GetComponent<PlayerBase>();
+			if(_otherBoat != null) {
+				OnCrash(_otherBoat);
+			}
+		} else if(_other.tag == "Fountain") {
+			FlySky(_other);
+		} else {
+			ItemPeople _itemPeople = _other.GetComponent<ItemPeople>();
+			if(_itemPeople != null && _itemPeople.Take()) {
+				m_iPeopleCount++;
+			}
+		}
+	}
+
+	//撞船
+	private void OnCrash(PlayerBase _other) {
+		BoatRule.CrashResult _result = BoatRule.GetCrashResult(this, _other);
+		if(_result == BoatRule.CrashResult.None) {
+			return;
+		}
+		Vector3 _otherPos = _other.transform.position;
+		ShowCrashEff((transform.position + _otherPos) * 0.5f);
+		SEHAudioManager.Instance.PlayAudio("Game_Crash", false, true, AudioType.Sound);
+		switch(_result) {
+		case BoatRule.CrashResult.Win:
+			SetCollisionDir(_otherPos, 0.3f);
+			break;
+		case BoatRule.CrashResult.Draw:
+			SetCollisionDir(_otherPos, 0.5f);
+			StartCoroutine(DelayDropPeople());
+			break;
+		case BoatRule.CrashResult.Lose:
+			if(m_bShield) {
+				CloseShield();
+				SetCollisionDir(_otherPos, 0.6f);
+			} else {
+				BoatRule.AddKill(_other);
+				Dead();
+			}
+			break;
+		}
+	}
+
+	//泉水：飞上天
+	private void FlySky(Collider _fountain) {
+		if(!_fountain.enabled || m_bJump) {
+			return;
+		}
+		m_bFlySky = true;
+		m_bJump = true;
+		m_curVelocity.y = 20f;
+		FountainMgr.pInstance.CDStatus();
+	}
+}

@@ -1,0 +1,178 @@
+// Stand-in for Unity (UnityEngine systems): time, logging, application, screen, input, prefs, Java bridge, layers.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+namespace UnityEngine;
+
+/// <summary>Each frame is 1/60 s (times timeScale).</summary>
+public static class Time
+{
+    public static float timeScale = 1f;
+    public static float deltaTime => (float)(Engine.FRAME * timeScale);
+    public static float unscaledDeltaTime => (float)Engine.FRAME;
+    public static float time => (float)Engine.s_dTime;
+    public static int frameCount => Engine.s_iFrame;
+}
+
+/// <summary>Lines go to EngineHost.Logs and OnLog; errors and exceptions count in EngineHost.ExceptionCount.</summary>
+public static class Debug
+{
+    private static void Add(string line, bool error)
+    {
+        if (error) EngineHost.ExceptionCount++;
+        EngineHost.Logs.Add(line);
+        EngineHost.OnLog?.Invoke(line);
+    }
+    public static void Log(object message) => Add(message?.ToString() ?? "Null", false);
+    public static void LogWarning(object message) => Add("Warning: " + message, false);
+    public static void LogError(object message) => Add("Error: " + message, true);
+    /// <summary>The type, message and first lines of the stack.</summary>
+    public static void LogException(Exception e) =>
+        Add("Exception: " + e.GetType().Name + ": " + e.Message + "\n" + string.Join("\n", (e.StackTrace ?? "").Split('\n').Take(6)).TrimEnd(), true);
+}
+
+public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+
+public static class Application
+{
+    public static int targetFrameRate = -1;
+    public static bool isPlaying => true;
+    public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+    /// <summary>GAME_DATA_DIR if set (read each time), else SaveData beside the program.</summary>
+    public static string persistentDataPath =>
+        Environment.GetEnvironmentVariable("GAME_DATA_DIR") is string d && d.Length > 0 ? d : Path.Combine(AppContext.BaseDirectory, "SaveData");
+    /// <summary>OnApplicationQuit on every script, prefs saved, then EngineHost.QuitRequested.</summary>
+    public static void Quit()
+    {
+        foreach (MonoBehaviour mb in Engine.s_lstBehaviours.ToArray())
+            if (!mb.m_bDestroyed) Engine.Call(mb, "OnApplicationQuit", null, false);
+        PlayerPrefs.Save();
+        EngineHost.QuitRequested = true;
+    }
+}
+
+public static class SleepTimeout
+{
+    public const int NeverSleep = -1, SystemSetting = -2;
+}
+
+/// <summary>A 720x1280 portrait screen.</summary>
+public static class Screen
+{
+    public static int width => 720;
+    public static int height => 1280;
+    public static int sleepTimeout = SleepTimeout.SystemSetting;
+}
+
+public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+public struct Touch
+{
+    public int fingerId;
+    public Vector2 position, deltaPosition;
+    public TouchPhase phase;
+}
+
+public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32 }
+
+/// <summary>What EngineHost.PressKey/SetTouch queued for this frame; the touch doubles as mouse button 0.</summary>
+public static class Input
+{
+    public static bool GetKeyDown(KeyCode key) => Engine.s_keysNow.Contains(key);
+    public static bool GetKey(KeyCode key) => Engine.s_keysNow.Contains(key);
+    public static bool GetMouseButtonDown(int b) => b == 0 && Engine.s_touchNow?.phase == TouchPhase.Began;
+    public static bool GetMouseButton(int b) => b == 0 && Engine.s_touchNow?.phase is TouchPhase.Began or TouchPhase.Moved or TouchPhase.Stationary;
+    public static bool GetMouseButtonUp(int b) => b == 0 && Engine.s_touchNow?.phase is TouchPhase.Ended or TouchPhase.Canceled;
+    public static Vector3 mousePosition => Engine.s_mousePos;
+    public static int touchCount => Engine.s_touchNow.HasValue ? 1 : 0;
+    public static Touch GetTouch(int index) =>
+        index == 0 && Engine.s_touchNow.HasValue ? Engine.s_touchNow.Value : throw new ArgumentException("Index out of bounds.");
+}
+
+/// <summary>Kept in memory; written as persistentDataPath/PlayerPrefs.txt (JSON) by Save and on Quit.</summary>
+public static class PlayerPrefs
+{
+    internal static Dictionary<string, string> s_dic;  // value prefixed with its type: i, f or s
+    private static string s_strPath;
+    private static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+    private static Dictionary<string, string> Dic
+    {
+        get
+        {
+            if (s_dic != null && s_strPath == FilePath) return s_dic;
+            (s_strPath, s_dic) = (FilePath, null);
+            try { s_dic = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(s_strPath)); }
+            catch (Exception e) when (e is IOException || e is JsonException) { }  // none yet, or unreadable: start empty
+            return s_dic ??= new Dictionary<string, string>();
+        }
+    }
+    private static string Get(string key, char type) => Dic.TryGetValue(key, out string v) && v[0] == type ? v.Substring(1) : null;
+    public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string s ? int.Parse(s) : defaultValue;
+    public static float GetFloat(string key, float defaultValue = 0f) => Get(key, 'f') is string s ? float.Parse(s, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
+    public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
+    public static void SetInt(string key, int value) => Dic[key] = "i" + value;
+    public static void SetFloat(string key, float value) => Dic[key] = "f" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+    public static void SetString(string key, string value) => Dic[key] = "s" + value;
+    public static bool HasKey(string key) => Dic.ContainsKey(key);
+    public static void DeleteKey(string key) => Dic.Remove(key);
+    public static void DeleteAll() => Dic.Clear();
+    public static void Save()
+    {
+        string json = JsonSerializer.Serialize(Dic, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
+        Directory.CreateDirectory(Path.GetDirectoryName(s_strPath));
+        File.WriteAllText(s_strPath, json);
+    }
+}
+
+/// <summary>Off Android, as here, the Java bridge throws.</summary>
+public class AndroidJavaObject
+{
+    protected static Exception NotHere() => new Exception("AndroidJavaObject is only supported on Android");
+    public AndroidJavaObject(string className, params object[] args) => throw NotHere();
+    protected AndroidJavaObject() { }
+    public void Call(string methodName, params object[] args) => throw NotHere();
+    public T Call<T>(string methodName, params object[] args) => throw NotHere();
+    public void CallStatic(string methodName, params object[] args) => throw NotHere();
+    public T CallStatic<T>(string methodName, params object[] args) => throw NotHere();
+    public T GetStatic<T>(string fieldName) => throw NotHere();
+}
+public class AndroidJavaClass : AndroidJavaObject
+{
+    public AndroidJavaClass(string className) => throw NotHere();
+}
+
+/// <summary>Layers: 0 Default, 2 Ignore Raycast, 5 UI, 8 Ground.</summary>
+public struct LayerMask
+{
+    private static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "Ground" };
+    public int value;
+    public static implicit operator int(LayerMask m) => m.value;
+    public static implicit operator LayerMask(int v) => new LayerMask { value = v };
+    public static int NameToLayer(string name) => Array.IndexOf(s_names, name);
+    public static int GetMask(params string[] names) => names.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
+}
+
+/// <summary>Finishes at the start of a later frame (Step counts its frames down).</summary>
+public class AsyncOperation : YieldInstruction
+{
+    internal int m_iFramesLeft;
+    private readonly int m_iTotal;
+    private readonly Action m_onDone;
+    public bool allowSceneActivation { get; set; } = true;
+    public bool isDone { get; private set; }
+    public float progress => isDone ? 1f : m_iTotal == 0 ? 0.9f : 0.9f * (m_iTotal - m_iFramesLeft) / m_iTotal;
+    internal AsyncOperation(int frames, Action onDone)
+    {
+        m_iFramesLeft = m_iTotal = frames;
+        m_onDone = onDone;
+        Engine.s_lstOps.Add(this);
+    }
+    internal void Finish()
+    {
+        isDone = true;
+        m_onDone?.Invoke();
+    }
+}

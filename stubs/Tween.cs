@@ -1,0 +1,98 @@
+// Stand-in for DOTween (DG.Tweening): DOScale tweens on transforms, advanced once a frame by the engine.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DG.Tweening;
+
+public delegate void TweenCallback();
+
+public enum Ease { Linear, InQuad, OutQuad, InOutQuad, OutBack }
+
+/// <summary>Runs from the value at its first frame to the end value over its duration (game time).</summary>
+public class Tweener
+{
+    internal readonly Transform m_target;
+    private readonly Vector3 m_end;
+    private readonly float m_fDuration;
+    private Vector3 m_start;
+    private float m_fElapsed;
+    private bool m_bStarted;
+    internal bool m_bKilled;
+    internal Ease m_ease = Ease.OutQuad;
+    internal TweenCallback m_onComplete;
+
+    internal Tweener(Transform target, Vector3 end, float duration) { m_target = target; m_end = end; m_fDuration = duration; }
+    public Tweener OnComplete(TweenCallback action) { m_onComplete = action; return this; }
+    public Tweener SetEase(Ease ease) { m_ease = ease; return this; }
+    public bool IsActive() => !m_bKilled;
+    public void Kill(bool complete = false)
+    {
+        if (m_bKilled) return;
+        m_bKilled = true;
+        if (complete) { Apply(1f); m_onComplete?.Invoke(); }
+    }
+
+    private void Apply(float t)
+    {
+        if (!m_bStarted) { m_bStarted = true; m_start = m_target.localScale; }
+        float e = m_ease switch
+        {
+            Ease.Linear => t,
+            Ease.InQuad => t * t,
+            Ease.InOutQuad => t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t),
+            Ease.OutBack => 1 + 2.70158f * (t - 1) * (t - 1) * (t - 1) + 1.70158f * (t - 1) * (t - 1),
+            _ => 1 - (1 - t) * (1 - t),
+        };
+        m_target.localScale = Vector3.LerpUnclamped(m_start, m_end, e);
+    }
+    /// <summary>One frame; true when finished.</summary>
+    internal bool Step(float dt)
+    {
+        m_fElapsed += dt;
+        bool done = m_fElapsed >= m_fDuration;
+        Apply(done ? 1f : m_fElapsed / m_fDuration);
+        if (done) { m_bKilled = true; m_onComplete?.Invoke(); }
+        return done;
+    }
+}
+
+public static class ShortcutExtensions
+{
+    public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) => DOTween.Add(new Tweener(t, endValue, duration));
+    public static Tweener DOScale(this Transform t, float endValue, float duration) => t.DOScale(Vector3.one * endValue, duration);
+}
+
+public static class DOTween
+{
+    private static readonly List<Tweener> s_lst = new();
+    internal static Tweener Add(Tweener t) { s_lst.Add(t); return t; }
+
+    /// <summary>Kills the tweens of that target (a Transform); returns how many.</summary>
+    public static int Kill(object target, bool complete = false)
+    {
+        List<Tweener> l = s_lst.FindAll(t => !t.m_bKilled && ReferenceEquals(t.m_target, target));
+        l.ForEach(t => t.Kill(complete));
+        return l.Count;
+    }
+    public static int KillAll(bool complete = false)
+    {
+        List<Tweener> l = s_lst.FindAll(t => !t.m_bKilled);
+        l.ForEach(t => t.Kill(complete));
+        s_lst.Clear();
+        return l.Count;
+    }
+
+    /// <summary>Called by the engine once a frame; tweens of destroyed targets just stop.</summary>
+    internal static void Step(float dt)
+    {
+        foreach (Tweener t in s_lst.ToArray())
+        {
+            if (t.m_bKilled) continue;
+            if (t.m_target == null) { t.m_bKilled = true; continue; }
+            try { t.Step(dt); }
+            catch (Exception e) { t.m_bKilled = true; UnityEngine.Debug.LogException(e); }
+        }
+        s_lst.RemoveAll(t => t.m_bKilled);
+    }
+}
