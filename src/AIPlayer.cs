@@ -4,7 +4,7 @@ using UnityEngine;
 /// An AI boat: always moves forward and turns smoothly toward a target, which is the next road
 /// point, a passenger nearby, or the centre when it strays past the arena edge.
 /// </summary>
-public class AIPlayer : PlayerBase {
+public class AIPlayer : BoatPlayer {
 	//转向速度（度/秒）
 	private const float TURN_SPEED = 150f;
 	//超出这个距离就掉头回中心
@@ -25,13 +25,7 @@ public class AIPlayer : PlayerBase {
 
 	//初始化AI
 	public void InitAI(string _name, int _soleID, int _skinID) {
-		SetPlayerName(_name);
-		SetSoleID(_soleID);
-		m_iSkinID = _skinID;
-		Init();
-		SetDirLerpTime(4f);
-		m_iCurLevel = 0;
-		InitPeopleObj(0);
+		InitBoat(_name, _soleID, _skinID, 4f);
 		m_animPeople.SetTrigger("Move");
 		// Spread out at the start instead of all meeting in the middle.
 		SetTarget(new Vector3(Random.Range(-60f, 60f), 0, Random.Range(-60f, 60f)));
@@ -47,29 +41,17 @@ public class AIPlayer : PlayerBase {
 		m_targetPeople = null;
 	}
 
-	public void AddKill() {
-		m_iKillCount++;
-	}
-
 	void Update() {
 		if(GlobalMgr.Instance.pPause || m_bDead) {
 			return;
 		}
 		Think();
 		if(m_bHasTarget) {
-			BoatRule.TurnTo(transform, m_targetPos - transform.position, TURN_SPEED);
+			TurnTo(m_targetPos - transform.position, TURN_SPEED);
 		}
 		// Always forward, at the current speed.
 		m_curVelocity.z = m_fMoveSpeed;
-		MoveLogic();
-		JumpAndGroundLogic();
-		BoatRule.KeepOnWater(transform, m_bJump);
-		MoveCreareTrail();
-		MoveCreareSmokeTrail();
-		PropTimeLogic();
-		RefreshLevelLogic();
-		RefreshRankingData();
-		UpdateNamePoint();
+		BoatLogic();
 	}
 
 	//选择目标
@@ -118,73 +100,16 @@ public class AIPlayer : PlayerBase {
 		m_bHasTarget = true;
 	}
 
-	void OnTriggerEnter(Collider _other) {
-		if(m_bDead) {
-			return;
-		}
-		if(_other is CharacterController) {
-			PlayerBase _otherBoat = _other.GetComponent<PlayerBase>();
-			if(_otherBoat != null) {
-				OnCrash(_otherBoat);
-			}
-		} else if(_other.tag == "Fountain") {
-			FlySky(_other);
-		} else {
-			ItemPeople _itemPeople = _other.GetComponent<ItemPeople>();
-			if(_itemPeople != null) {
-				if(_itemPeople.Take()) {
-					m_iPeopleCount++;
-				}
-				return;
-			}
-			//路点：换一个方向（零 = 保持航向）
-			RoadPoint _roadPoint = _other.GetComponent<RoadPoint>();
-			if(_roadPoint != null && !m_bBack) {
-				Vector3 _dir = _roadPoint.GetDir();
-				if(_dir != Vector3.zero) {
-					m_targetPeople = null;
-					SetTarget(_dir);
-				}
+	//路点：换一个方向（零 = 保持航向）
+	protected override void OnTriggerEnter(Collider _other) {
+		base.OnTriggerEnter(_other);
+		RoadPoint _roadPoint = _other.GetComponent<RoadPoint>();
+		if(_roadPoint != null && !m_bDead && !m_bBack) {
+			Vector3 _dir = _roadPoint.GetDir();
+			if(_dir != Vector3.zero) {
+				m_targetPeople = null;
+				SetTarget(_dir);
 			}
 		}
-	}
-
-	//撞船
-	private void OnCrash(PlayerBase _other) {
-		BoatRule.CrashResult _result = BoatRule.GetCrashResult(this, _other);
-		if(_result == BoatRule.CrashResult.None) {
-			return;
-		}
-		Vector3 _otherPos = _other.transform.position;
-		ShowCrashEff((transform.position + _otherPos) * 0.5f);
-		switch(_result) {
-		case BoatRule.CrashResult.Win:
-			SetCollisionDir(_otherPos, 0.3f);
-			break;
-		case BoatRule.CrashResult.Draw:
-			SetCollisionDir(_otherPos, 0.5f);
-			StartCoroutine(DelayDropPeople());
-			break;
-		case BoatRule.CrashResult.Lose:
-			if(m_bShield) {
-				CloseShield();
-				SetCollisionDir(_otherPos, 0.6f);
-			} else {
-				BoatRule.AddKill(_other);
-				Dead();
-			}
-			break;
-		}
-	}
-
-	//泉水：飞上天
-	private void FlySky(Collider _fountain) {
-		if(!_fountain.enabled || m_bJump) {
-			return;
-		}
-		m_bFlySky = true;
-		m_bJump = true;
-		m_curVelocity.y = 20f;
-		FountainMgr.pInstance.CDStatus();
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// The local player's boat: steered by the joystick through GamePanel, sinks into RevivePanel and
 /// comes back with Resurgence.
 /// </summary>
-public class Player : PlayerBase {
+public class Player : BoatPlayer {
 	private static Player mInstance = null;
 	public static Player Instance {
 		get { return mInstance; }
@@ -27,13 +27,7 @@ public class Player : PlayerBase {
 
 	//初始化玩家，开局道具只在这里生效一次
 	public void InitPlayer(string _name, int _soleID, int _skinID) {
-		SetPlayerName(_name);
-		SetSoleID(_soleID);
-		m_iSkinID = _skinID;
-		Init();
-		SetDirLerpTime(5f);
-		m_iCurLevel = 0;
-		InitPeopleObj(0);
+		InitBoat(_name, _soleID, _skinID, 5f);
 		// Stopped until the joystick is first pressed.
 		m_curVelocity = Vector3.zero;
 		m_targetDir = transform.rotation * Vector3.forward;
@@ -55,16 +49,8 @@ public class Player : PlayerBase {
 		if(GlobalMgr.Instance.pPause || m_bDead) {
 			return;
 		}
-		BoatRule.TurnTo(transform, m_targetDir, TURN_SPEED);
-		MoveLogic();
-		JumpAndGroundLogic();
-		BoatRule.KeepOnWater(transform, m_bJump);
-		MoveCreareTrail();
-		MoveCreareSmokeTrail();
-		PropTimeLogic();
-		RefreshLevelLogic();
-		RefreshRankingData();
-		UpdateNamePoint();
+		TurnTo(m_targetDir, TURN_SPEED);
+		BoatLogic();
 	}
 
 	//按下摇杆：开船
@@ -120,10 +106,6 @@ public class Player : PlayerBase {
 		}
 	}
 
-	public void AddKill() {
-		m_iKillCount++;
-	}
-
 	//沉船：暂停比赛，打开复活界面
 	protected override void Dead() {
 		base.Dead();
@@ -133,65 +115,5 @@ public class Player : PlayerBase {
 
 	protected override void PlayLevelAudio() {
 		SEHAudioManager.Instance.PlayAudio("Game_LevelUp", false, true, AudioType.Sound);
-	}
-
-	void OnTriggerEnter(Collider _other) {
-		if(m_bDead) {
-			return;
-		}
-		// Another boat reaches us through its CharacterController (once per crash).
-		if(_other is CharacterController) {
-			PlayerBase _otherBoat = _other.GetComponent<PlayerBase>();
-			if(_otherBoat != null) {
-				OnCrash(_otherBoat);
-			}
-		} else if(_other.tag == "Fountain") {
-			FlySky(_other);
-		} else {
-			ItemPeople _itemPeople = _other.GetComponent<ItemPeople>();
-			if(_itemPeople != null && _itemPeople.Take()) {
-				m_iPeopleCount++;
-			}
-		}
-	}
-
-	//撞船
-	private void OnCrash(PlayerBase _other) {
-		BoatRule.CrashResult _result = BoatRule.GetCrashResult(this, _other);
-		if(_result == BoatRule.CrashResult.None) {
-			return;
-		}
-		Vector3 _otherPos = _other.transform.position;
-		ShowCrashEff((transform.position + _otherPos) * 0.5f);
-		SEHAudioManager.Instance.PlayAudio("Game_Crash", false, true, AudioType.Sound);
-		switch(_result) {
-		case BoatRule.CrashResult.Win:
-			SetCollisionDir(_otherPos, 0.3f);
-			break;
-		case BoatRule.CrashResult.Draw:
-			SetCollisionDir(_otherPos, 0.5f);
-			StartCoroutine(DelayDropPeople());
-			break;
-		case BoatRule.CrashResult.Lose:
-			if(m_bShield) {
-				CloseShield();
-				SetCollisionDir(_otherPos, 0.6f);
-			} else {
-				BoatRule.AddKill(_other);
-				Dead();
-			}
-			break;
-		}
-	}
-
-	//泉水：飞上天
-	private void FlySky(Collider _fountain) {
-		if(!_fountain.enabled || m_bJump) {
-			return;
-		}
-		m_bFlySky = true;
-		m_bJump = true;
-		m_curVelocity.y = 20f;
-		FountainMgr.pInstance.CDStatus();
 	}
 }

@@ -10,7 +10,7 @@ public class MissingReferenceException : Exception
     public MissingReferenceException(string msg) : base(msg) { }
 }
 
-/// <summary>Base of what the engine owns; compares equal to null once destroyed.</summary>
+// Base of what the engine owns; compares equal to null once destroyed.
 public class Object
 {
     [NonSerialized] internal bool m_bDestroyed;
@@ -32,12 +32,11 @@ public class Object
     public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
 
-    /// <summary>Takes effect at the end of the frame, or t seconds of game time later.</summary>
+    // Takes effect at the end of the frame, or t seconds of game time later.
     public static void Destroy(Object obj, float t = 0f)
     {
         if (!IsNull(obj)) Engine.s_lstPendingDestroy.Add((obj, Engine.s_dTime + Math.Max(0f, t)));
     }
-    public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
     public static void DontDestroyOnLoad(Object target)
     {
@@ -67,7 +66,6 @@ public sealed class GameObject : Object
     public string tag = "Untagged";
     public int layer;
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, false) { }
     public GameObject(string name, params Type[] components) : this(name, false)
     {
@@ -93,7 +91,7 @@ public sealed class GameObject : Object
     internal bool ActiveChain => m_bActive && (m_transform.m_parent == null || m_transform.m_parent.m_go.ActiveChain);
     public bool CompareTag(string t) => tag == t;
 
-    /// <summary>Deactivating stops Updates and coroutines below; the first activation runs Awake.</summary>
+    // Deactivating stops Updates and coroutines below; the first activation runs Awake.
     public void SetActive(bool value)
     {
         Check();
@@ -103,7 +101,7 @@ public sealed class GameObject : Object
         if (was != activeInHierarchy) Engine.RefreshActive(this);
     }
 
-    /// <summary>On an active object a script gets Awake and OnEnable at once.</summary>
+    // On an active object a script gets Awake and OnEnable at once.
     public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
     public Component AddComponent(Type t)
     {
@@ -125,7 +123,7 @@ public sealed class GameObject : Object
         return c;
     }
 
-    /// <summary>The first component of type T, derived types included.</summary>
+    // The first component of type T, derived types included.
     public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
     public Component GetComponent(Type t)
     {
@@ -143,7 +141,7 @@ public sealed class GameObject : Object
         T[] all = GetComponentsInChildren<T>(includeInactive);
         return all.Length > 0 ? all[0] : default;
     }
-    /// <summary>This object and its children, depth first; active ones only unless includeInactive.</summary>
+    // This object and its children, depth first; active ones only unless includeInactive.
     public T[] GetComponentsInChildren<T>(bool includeInactive = false)
     {
         Check();
@@ -161,7 +159,7 @@ public sealed class GameObject : Object
         return default;
     }
 
-    /// <summary>Calls the named method on every script of this object (active objects only); exceptions are logged.</summary>
+    // Calls the named method on every script of this object (active objects only); exceptions are logged.
     public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
     {
         if (!activeInHierarchy) return;
@@ -171,7 +169,7 @@ public sealed class GameObject : Object
         if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
     }
 
-    /// <summary>An active object in the scene (DontDestroyOnLoad ones too) by name or by path "A/B".</summary>
+    // An active object in the scene (DontDestroyOnLoad ones too) by name or by path "A/B".
     public static GameObject Find(string name)
     {
         string[] parts = name.TrimStart('/').Split('/');
@@ -213,7 +211,7 @@ public class Component : Object
         gameObject.SendMessage(methodName, value, options);
 }
 
-/// <summary>Local position, rotation and scale under a parent; children keep sibling order.</summary>
+// Local position, rotation and scale under a parent; children keep sibling order.
 public class Transform : Component, IEnumerable
 {
     internal Vector3 m_localPos;
@@ -250,7 +248,7 @@ public class Transform : Component, IEnumerable
     public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 
     public void SetParent(Transform p) => SetParent(p, true);
-    /// <summary>Appends as the last child; keeps the world pose when worldPositionStays.</summary>
+    // Appends as the last child; keeps the world pose when worldPositionStays.
     public void SetParent(Transform p, bool worldPositionStays)
     {
         for (Transform t = p; t != null; t = t.m_parent)
@@ -273,7 +271,7 @@ public class Transform : Component, IEnumerable
     public void SetAsLastSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Add(this); } }
     public void DetachChildren() { foreach (Transform c in m_children.ToArray()) c.SetParent(null); }
 
-    /// <summary>A child by name or by path "A/B", active or not.</summary>
+    // A child by name or by path "A/B", active or not.
     public Transform Find(string path)
     {
         Transform t = this;
@@ -292,7 +290,7 @@ public class Transform : Component, IEnumerable
     public Vector3 TransformDirection(Vector3 d) => rotation * d;
     private static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
-    /// <summary>Turns about the local axes (Euler degrees).</summary>
+    // Turns about the local axes (Euler degrees).
     public void Rotate(Vector3 euler) => localRotation = m_localRot * Quaternion.Euler(euler);
     public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
     public void LookAt(Transform target) => LookAt(target.position);
@@ -319,13 +317,13 @@ public class Behaviour : Component
     public bool isActiveAndEnabled => m_bEnabled && !m_bDestroyed && m_go.activeInHierarchy;
 }
 
-/// <summary>A script: Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy and messages, any visibility.</summary>
+// A script: Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy and messages, any visibility.
 public class MonoBehaviour : Behaviour
 {
     [NonSerialized] internal bool m_bAwoken, m_bStarted, m_bOnEnabled, m_bResolved;
     [NonSerialized] internal Action m_update, m_lateUpdate;
 
-    /// <summary>Runs the routine at once up to its first yield, then each frame after Update.</summary>
+    // Runs the routine at once up to its first yield, then each frame after Update.
     public Coroutine StartCoroutine(IEnumerator routine)
     {
         if (!gameObject.activeInHierarchy)
@@ -353,8 +351,8 @@ public sealed class WaitForSeconds : YieldInstruction
     public WaitForSeconds(float seconds) { m_fSeconds = seconds; }
 }
 
-/// <summary>A running routine. yield 0/null waits a frame, WaitForSeconds game time, a Coroutine or
-/// AsyncOperation until done; a yielded IEnumerator runs nested at once.</summary>
+// A running routine. yield 0/null waits a frame, WaitForSeconds game time, a Coroutine or
+// AsyncOperation until done; a yielded IEnumerator runs nested at once.
 public sealed class Coroutine : YieldInstruction
 {
     internal readonly MonoBehaviour m_owner;

@@ -6,7 +6,7 @@ namespace UnityEngine.EventSystems;
 
 public class UIBehaviour : MonoBehaviour { }
 
-/// <summary>current is the one last enabled. No graphics raycasting: RaycastAll finds nothing.</summary>
+// current is the one last enabled. No graphics raycasting: RaycastAll finds nothing.
 public class EventSystem : UIBehaviour
 {
     public static EventSystem current { get; set; }
@@ -40,14 +40,13 @@ public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(Poin
 public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 
-/// <summary>Sends an event to the active, enabled handlers on an object; handler exceptions are logged.</summary>
+// Sends an event to the active, enabled handlers on an object; handler exceptions are logged.
 public static class ExecuteEvents
 {
     public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
     public static readonly EventFunction<IPointerDownHandler> pointerDownHandler = (h, d) => h.OnPointerDown((PointerEventData)d);
     public static readonly EventFunction<IPointerUpHandler> pointerUpHandler = (h, d) => h.OnPointerUp((PointerEventData)d);
     public static readonly EventFunction<IPointerClickHandler> pointerClickHandler = (h, d) => h.OnPointerClick((PointerEventData)d);
-    public static readonly EventFunction<IPointerExitHandler> pointerExitHandler = (h, d) => h.OnPointerExit((PointerEventData)d);
 
     private static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
     {
@@ -64,7 +63,7 @@ public static class ExecuteEvents
             try { functor(h, eventData); } catch (Exception e) { Debug.LogException(e); }
         return l.Count > 0;
     }
-    /// <summary>The object or nearest parent that handles T.</summary>
+    // The object or nearest parent that handles T.
     public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
     {
         for (Transform t = root?.transform; t != null; t = t.parent)

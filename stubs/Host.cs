@@ -7,20 +7,20 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine;
 
-/// <summary>What the host (example or test) calls to run the engine.</summary>
+// What the host (example or test) calls to run the engine.
 public static class EngineHost
 {
     public static readonly List<string> Logs = new();
-    /// <summary>Called for every log line.</summary>
+    // Called for every log line.
     public static Action<string> OnLog;
-    /// <summary>Logged exceptions and errors (LogException / LogError).</summary>
+    // Logged exceptions and errors (LogException / LogError).
     public static int ExceptionCount;
-    /// <summary>Set by Application.Quit.</summary>
+    // Set by Application.Quit.
     public static bool QuitRequested;
-    /// <summary>Frames a LoadSceneAsync takes, and a Resources.LoadAsync.</summary>
+    // Frames a LoadSceneAsync takes, and a Resources.LoadAsync.
     public static int SceneLoadFrames = 30, ResourceLoadFrames = 2;
 
-    /// <summary>A fresh engine: no objects, scenes, loads, coroutines, input, time, caches or logs.</summary>
+    // A fresh engine: no objects, scenes, loads, coroutines, input, time, caches or logs.
     public static void Reset()
     {
         foreach (GameObject go in Engine.s_lstObjects)
@@ -49,14 +49,14 @@ public static class EngineHost
         QuitRequested = false;
     }
 
-    /// <summary>One frame of 1/60 s: loads, Start, Update, coroutines, LateUpdate, triggers, tweens, Destroy.</summary>
+    // One frame of 1/60 s: loads, Start, Update, coroutines, LateUpdate, triggers, tweens, Destroy.
     public static void Step() => Engine.Step();
     public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
 
-    /// <summary>GetKeyDown and GetKey see the key during the next Step only.</summary>
+    // GetKeyDown and GetKey see the key during the next Step only.
     public static void PressKey(KeyCode key) => Engine.s_keysPending.Add(key);
 
-    /// <summary>One touch (finger 0) seen by Input during the next Step only; also moves the mouse.</summary>
+    // One touch (finger 0) seen by Input during the next Step only; also moves the mouse.
     public static void SetTouch(TouchPhase phase, float x, float y)
     {
         Vector2 pos = new(x, y);
@@ -65,7 +65,7 @@ public static class EngineHost
         Engine.s_mousePos = pos;
     }
 
-    /// <summary>Pointer down, up and click on the object's handlers, as the event system sends them.</summary>
+    // Pointer down, up and click on the object's handlers, as the event system sends them.
     public static void Click(GameObject go)
     {
         if (Object.IsNull(go)) throw new ArgumentNullException(nameof(go));
@@ -82,7 +82,7 @@ public static class EngineHost
         if (ExecuteEvents.GetEventHandler<IPointerClickHandler>(go) == press) ExecuteEvents.Execute(press, data, ExecuteEvents.pointerClickHandler);
     }
 
-    /// <summary>OnApplicationFocus(focus) on every active, enabled script.</summary>
+    // OnApplicationFocus(focus) on every active, enabled script.
     public static void Focus(bool focus)
     {
         foreach (MonoBehaviour mb in Engine.s_lstBehaviours.ToArray())
@@ -184,7 +184,7 @@ internal static class Engine
     }
 
     private static readonly Dictionary<(Type, string, int), MethodInfo> s_dicMethods = new();
-    /// <summary>The most derived method of that name and parameter count, any visibility.</summary>
+    // The most derived method of that name and parameter count, any visibility.
     internal static MethodInfo FindMethod(Type type, string name, int paramCount)
     {
         if (s_dicMethods.TryGetValue((type, name, paramCount), out MethodInfo found)) return found;
@@ -194,8 +194,8 @@ internal static class Engine
         return s_dicMethods[(type, name, paramCount)] = found;
     }
 
-    /// <summary>Calls a script's message method if it has one (a returned IEnumerator runs as a coroutine);
-    /// exceptions are logged. True if the method was found.</summary>
+    // Calls a script's message method if it has one (a returned IEnumerator runs as a coroutine);
+    // exceptions are logged. True if the method was found.
     internal static bool Call(MonoBehaviour mb, string name, object arg, bool hasArg)
     {
         Type t = mb.GetType();
@@ -223,7 +223,7 @@ internal static class Engine
         if (c is Collider col) s_lstColliders.Add(col);
     }
 
-    /// <summary>Awake once, then OnEnable if enabled; for a script whose object is active.</summary>
+    // Awake once, then OnEnable if enabled; for a script whose object is active.
     internal static void Activate(MonoBehaviour mb)
     {
         if (!mb.m_bAwoken)
@@ -244,7 +244,7 @@ internal static class Engine
         Call(mb, "OnDisable", null, false);
     }
 
-    /// <summary>After an object's active-in-hierarchy state changed: its scripts and those below wake, enable or disable.</summary>
+    // After an object's active-in-hierarchy state changed: its scripts and those below wake, enable or disable.
     internal static void RefreshActive(GameObject go)
     {
         if (go.m_bDestroyed || go.m_bHidden) return;
@@ -271,7 +271,7 @@ internal static class Engine
         foreach (Transform c in go.m_transform.m_children) SetDDOL(c.m_go, value);
     }
 
-    /// <summary>OnDisable and OnDestroy for the scripts (children too), then the objects compare equal to null.</summary>
+    // OnDisable and OnDestroy for the scripts (children too), then the objects compare equal to null.
     internal static void DestroyNow(Object o)
     {
         if (Object.IsNull(o)) return;
@@ -382,8 +382,8 @@ internal static class Engine
     }
 
     private static readonly Dictionary<Type, List<FieldInfo>> s_dicFields = new();
-    /// <summary>What Unity would serialize: the engine components' own state, and the public or [SerializeField]
-    /// fields of scripts (and of [Serializable] classes) whose type Unity serializes.</summary>
+    // What Unity would serialize: the engine components' own state, and the public or [SerializeField]
+    // fields of scripts (and of [Serializable] classes) whose type Unity serializes.
     private static List<FieldInfo> SerializedFields(Type type)
     {
         if (s_dicFields.TryGetValue(type, out List<FieldInfo> list)) return list;

@@ -76,7 +76,7 @@ public struct Vector3
         Vector3 d = b - a; float m = d.magnitude;
         return m <= maxDelta || m == 0 ? b : a + d / m * maxDelta;
     }
-    /// <summary>Unsigned, in degrees.</summary>
+    // Unsigned, in degrees.
     public static float Angle(Vector3 a, Vector3 b)
     {
         float den = (float)Math.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
@@ -88,7 +88,7 @@ public struct Vector3
     public override string ToString() => "(" + Mathf.Fmt(x) + ", " + Mathf.Fmt(y) + ", " + Mathf.Fmt(z) + ")";
 }
 
-/// <summary>Unity's rotations: Euler angles (degrees) apply z, then x, then y.</summary>
+// Unity's rotations: Euler angles (degrees) apply z, then x, then y.
 public struct Quaternion
 {
     public float x, y, z, w;
@@ -227,7 +227,7 @@ public static class Mathf
     public static int FloorToInt(float f) => (int)Math.Floor(f);
 }
 
-/// <summary>Seedable with InitState; Range(int, int) excludes max, Range(float, float) includes it.</summary>
+// Seedable with InitState; Range(int, int) excludes max, Range(float, float) includes it.
 public static class Random
 {
     private static System.Random s_rand = new();
@@ -269,7 +269,7 @@ public struct Ray
     public Vector3 GetPoint(float d) => origin + direction * d;
 }
 
-/// <summary>A world-axis box.</summary>
+// A world-axis box.
 public struct Bounds
 {
     public Vector3 center, size;
@@ -279,7 +279,7 @@ public struct Bounds
     public Vector3 max => center + extents;
     public bool Contains(Vector3 p) => Overlaps(new Bounds(p, Vector3.zero), false);
     public bool Intersects(Bounds o) => Overlaps(o, false);
-    /// <summary>Strict: boxes that only touch do not overlap.</summary>
+    // Strict: boxes that only touch do not overlap.
     internal bool Overlaps(Bounds o, bool strict)
     {
         Vector3 a0 = min, a1 = max, b0 = o.min, b1 = o.max;

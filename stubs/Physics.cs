@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine;
 
-/// <summary>A world-axis box; disabled or inactive colliders take no part.</summary>
+// A world-axis box; disabled or inactive colliders take no part.
 public class Collider : Component
 {
     public bool enabled = true;
@@ -23,13 +23,13 @@ public class BoxCollider : Collider
 
 public enum CollisionFlags { None = 0, Below = 4 }
 
-/// <summary>A box 2*radius x height x 2*radius around center. Move moves the transform, without collisions.</summary>
+// A box 2*radius x height x 2*radius around center. Move moves the transform, without collisions.
 public class CharacterController : Collider
 {
     public float radius = 0.5f, height = 2f;
     public Vector3 center;
     [NonSerialized] private bool m_bGrounded;
-    /// <summary>After a Move that is not upward: a solid (non-trigger) collider just under the bottom.</summary>
+    // After a Move that is not upward: a solid (non-trigger) collider just under the bottom.
     public bool isGrounded => m_bGrounded;
     public override Bounds bounds
     {
@@ -67,7 +67,7 @@ public static class Physics
 {
     public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = ~0;
 
-    /// <summary>Slab test; a ray starting inside the box hits it at distance 0.</summary>
+    // Slab test; a ray starting inside the box hits it at distance 0.
     private static bool HitBox(Bounds b, Ray ray, out float dist, out Vector3 normal)
     {
         float[] lo = { b.min.x, b.min.y, b.min.z }, hi = { b.max.x, b.max.y, b.max.z };
@@ -90,7 +90,7 @@ public static class Physics
         return true;
     }
 
-    /// <summary>Hits on live colliders of the mask's layers (triggers too), nearest first.</summary>
+    // Hits on live colliders of the mask's layers (triggers too), nearest first.
     private static RaycastHit[] Cast(Ray ray, float maxDistance, int layerMask)
     {
         List<RaycastHit> hits = new();
@@ -126,8 +126,8 @@ public static class Physics
             return c.Live && (layerMask & (1 << c.m_go.layer)) != 0 && (q - p).sqrMagnitude <= radius * radius;
         }).ToArray();
 
-    /// <summary>A trigger and the CharacterController of another object: OnTriggerEnter on both objects once
-    /// when they begin to overlap, OnTriggerExit when they part (while both are still live).</summary>
+    // A trigger and the CharacterController of another object: OnTriggerEnter on both objects once
+    // when they begin to overlap, OnTriggerExit when they part (while both are still live).
     internal static void StepTriggers()
     {
         List<Collider> triggers = Engine.s_lstColliders.FindAll(c => c.Live && c.isTrigger && !(c is CharacterController));

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine;
 
-/// <summary>Projects onto the whole 720x1280 screen: perspective (fieldOfView) or orthographic (orthographicSize).</summary>
+// Projects onto the whole 720x1280 screen: perspective (fieldOfView) or orthographic (orthographicSize).
 public class Camera : Behaviour
 {
     public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f;
@@ -12,7 +12,7 @@ public class Camera : Behaviour
     public float aspect => (float)Screen.width / Screen.height;
     private float HalfHeight(float z) => orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
 
-    /// <summary>Pixels from the bottom left; z is the depth in front of the camera.</summary>
+    // Pixels from the bottom left; z is the depth in front of the camera.
     public Vector3 WorldToScreenPoint(Vector3 p)
     {
         Vector3 v = Quaternion.Inverse(transform.rotation) * (p - transform.position);
@@ -26,7 +26,7 @@ public class Camera : Behaviour
         Vector3 v = new((p.x * 2f / Screen.width - 1f) * h * aspect, (p.y * 2f / Screen.height - 1f) * h, p.z);
         return transform.position + transform.rotation * v;
     }
-    /// <summary>From the near plane through the screen point.</summary>
+    // From the near plane through the screen point.
     public Ray ScreenPointToRay(Vector3 p)
     {
         Vector3 origin = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
@@ -34,7 +34,7 @@ public class Camera : Behaviour
     }
 }
 
-/// <summary>anchoredPosition(3D) is the local position; sizeDelta is kept (no layout).</summary>
+// anchoredPosition(3D) is the local position; sizeDelta is kept (no layout).
 public class RectTransform : Transform
 {
     public Vector2 sizeDelta;
@@ -49,7 +49,7 @@ public class Canvas : Behaviour
 
 public static class RectTransformUtility
 {
-    /// <summary>The screen point cast through cam (straight on without one) onto the rect's plane, in the rect's local space.</summary>
+    // The screen point cast through cam (straight on without one) onto the rect's plane, in the rect's local space.
     public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
     {
         localPoint = Vector2.zero;
@@ -64,7 +64,7 @@ public static class RectTransformUtility
     }
 }
 
-/// <summary>Holds float properties and a color.</summary>
+// Holds float properties and a color.
 public class Material : Object
 {
     private readonly Dictionary<string, float> m_dicFloats = new();
@@ -80,7 +80,7 @@ public class Material : Object
     public float GetFloat(string n) => m_dicFloats.TryGetValue(n, out float v) ? v : 0f;
 }
 
-/// <summary>.material gives this renderer its own copy on first use, as Unity does; sharedMaterial does not.</summary>
+// .material gives this renderer its own copy on first use, as Unity does; sharedMaterial does not.
 public class Renderer : Component
 {
     public bool enabled = true;
@@ -118,11 +118,11 @@ public class TextAsset : Object
 
 public class AudioClip : Object { }
 
-/// <summary>Playing is a flag: isPlaying is true from Play until Stop. PlayOneShot clips are listed in OneShots.</summary>
+// Playing is a flag: isPlaying is true from Play until Stop. PlayOneShot clips are listed in OneShots.
 public class AudioSource : Behaviour
 {
     public AudioClip clip;
-    public bool loop, mute, playOnAwake = true;
+    public bool loop, mute;
     public float volume = 1f;
     [NonSerialized] private bool m_bPlaying;
     [NonSerialized] public readonly List<AudioClip> OneShots = new();
@@ -132,7 +132,7 @@ public class AudioSource : Behaviour
     public void PlayOneShot(AudioClip c, float volumeScale = 1f) { if (c != null) OneShots.Add(c); }
 }
 
-/// <summary>Keeps the triggers set, in order; LastTrigger is the latest.</summary>
+// Keeps the triggers set, in order; LastTrigger is the latest.
 public class Animator : Behaviour
 {
     [NonSerialized] public readonly List<string> Triggers = new();
@@ -141,12 +141,11 @@ public class Animator : Behaviour
     public void SetTrigger(string name) => Triggers.Add(name);
 }
 
-/// <summary>Keeps what was played; Play() with no name plays the default clip ("").</summary>
+// Keeps what was played; Play() with no name plays the default clip ("").
 public class Animation : Behaviour
 {
     [NonSerialized] public readonly List<string> Played = new();
     public string LastPlayed => Played.Count > 0 ? Played[Played.Count - 1] : null;
-    public bool isPlaying => Played.Count > 0;
     public bool Play() => Play("");
     public bool Play(string animation) { Played.Add(animation ?? ""); return true; }
 }

@@ -16,8 +16,8 @@ public class ResourceRequest : AsyncOperation
     public Object asset { get; }
 }
 
-/// <summary>Load(path) reads Resources/path.ext: .prefab a GameObject template (kept out of the scene),
-/// .png Texture2D, .mat Material, .mp3 AudioClip, .json/.txt TextAsset. The name is the file's.</summary>
+// Load(path) reads Resources/path.ext: .prefab a GameObject template (kept out of the scene),
+// .png Texture2D, .mat Material, .mp3 AudioClip, .json/.txt TextAsset. The name is the file's.
 public static class Resources
 {
     private static readonly string[] s_exts = { ".prefab", ".png", ".mat", ".mp3", ".json", ".txt" };
@@ -53,7 +53,7 @@ public static class Resources
             if (File.Exists(Path.Combine(Root, path + ext)) && Fit(LoadFile(Path.Combine(Root, path + ext)), type) is Object o) return o;
         return null;
     }
-    /// <summary>Every asset of the type in the folder and below, ordered by path.</summary>
+    // Every asset of the type in the folder and below, ordered by path.
     public static T[] LoadAll<T>(string path) where T : Object
     {
         string dir = Path.Combine(Root, path);
@@ -61,7 +61,7 @@ public static class Resources
         return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Where(f => s_exts.Contains(Path.GetExtension(f)))
             .OrderBy(f => f, StringComparer.Ordinal).Select(f => Fit(LoadFile(f), typeof(T))).OfType<T>().ToArray();
     }
-    /// <summary>Loaded at once; isDone turns true EngineHost.ResourceLoadFrames frames later.</summary>
+    // Loaded at once; isDone turns true EngineHost.ResourceLoadFrames frames later.
     public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path));
 }
 
@@ -130,7 +130,7 @@ internal static class Prefab
         else throw new FormatException(where + "unknown flag " + key);
     }
 
-    /// <summary>Splits on the separator (' ' means any whitespace) outside (), [] and quotes; parts trimmed, empty ones dropped for ' '.</summary>
+    // Splits on the separator (' ' means any whitespace) outside (), [] and quotes; parts trimmed, empty ones dropped for ' '.
     private static List<string> Split(string s, char sep)
     {
         List<string> parts = new();
@@ -157,7 +157,7 @@ internal static class Prefab
     private static string Unquote(string s) =>
         s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2).Replace("\\n", "\n").Replace("\\\"", "\"").Replace("\\\\", "\\") : s;
 
-    /// <summary>A component type by simple name; the game's own win over the engine's.</summary>
+    // A component type by simple name; the game's own win over the engine's.
     private static Type FindType(string name)
     {
         if (s_types.TryGetValue(name, out Type found)) return found;

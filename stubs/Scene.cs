@@ -13,8 +13,8 @@ public struct Scene
     public bool IsValid() => m_strName != null;
 }
 
-/// <summary>A load replaces the scene at a later frame: every root but the DontDestroyOnLoad ones is
-/// destroyed, then sceneLoaded is raised. LoadScene takes one frame, LoadSceneAsync EngineHost.SceneLoadFrames.</summary>
+// A load replaces the scene at a later frame: every root but the DontDestroyOnLoad ones is
+// destroyed, then sceneLoaded is raised. LoadScene takes one frame, LoadSceneAsync EngineHost.SceneLoadFrames.
 public static class SceneManager
 {
     private static Scene s_active;

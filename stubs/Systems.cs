@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace UnityEngine;
 
-/// <summary>Each frame is 1/60 s (times timeScale).</summary>
+// Each frame is 1/60 s (times timeScale).
 public static class Time
 {
     public static float timeScale = 1f;
@@ -17,7 +17,7 @@ public static class Time
     public static int frameCount => Engine.s_iFrame;
 }
 
-/// <summary>Lines go to EngineHost.Logs and OnLog; errors and exceptions count in EngineHost.ExceptionCount.</summary>
+// Lines go to EngineHost.Logs and OnLog; errors and exceptions count in EngineHost.ExceptionCount.
 public static class Debug
 {
     private static void Add(string line, bool error)
@@ -29,7 +29,7 @@ public static class Debug
     public static void Log(object message) => Add(message?.ToString() ?? "Null", false);
     public static void LogWarning(object message) => Add("Warning: " + message, false);
     public static void LogError(object message) => Add("Error: " + message, true);
-    /// <summary>The type, message and first lines of the stack.</summary>
+    // The type, message and first lines of the stack.
     public static void LogException(Exception e) =>
         Add("Exception: " + e.GetType().Name + ": " + e.Message + "\n" + string.Join("\n", (e.StackTrace ?? "").Split('\n').Take(6)).TrimEnd(), true);
 }
@@ -41,10 +41,10 @@ public static class Application
     public static int targetFrameRate = -1;
     public static bool isPlaying => true;
     public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-    /// <summary>GAME_DATA_DIR if set (read each time), else SaveData beside the program.</summary>
+    // GAME_DATA_DIR if set (read each time), else SaveData beside the program.
     public static string persistentDataPath =>
         Environment.GetEnvironmentVariable("GAME_DATA_DIR") is string d && d.Length > 0 ? d : Path.Combine(AppContext.BaseDirectory, "SaveData");
-    /// <summary>OnApplicationQuit on every script, prefs saved, then EngineHost.QuitRequested.</summary>
+    // OnApplicationQuit on every script, prefs saved, then EngineHost.QuitRequested.
     public static void Quit()
     {
         foreach (MonoBehaviour mb in Engine.s_lstBehaviours.ToArray())
@@ -59,7 +59,7 @@ public static class SleepTimeout
     public const int NeverSleep = -1, SystemSetting = -2;
 }
 
-/// <summary>A 720x1280 portrait screen.</summary>
+// A 720x1280 portrait screen.
 public static class Screen
 {
     public static int width => 720;
@@ -78,7 +78,7 @@ public struct Touch
 
 public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32 }
 
-/// <summary>What EngineHost.PressKey/SetTouch queued for this frame; the touch doubles as mouse button 0.</summary>
+// What EngineHost.PressKey/SetTouch queued for this frame; the touch doubles as mouse button 0.
 public static class Input
 {
     public static bool GetKeyDown(KeyCode key) => Engine.s_keysNow.Contains(key);
@@ -92,7 +92,7 @@ public static class Input
         index == 0 && Engine.s_touchNow.HasValue ? Engine.s_touchNow.Value : throw new ArgumentException("Index out of bounds.");
 }
 
-/// <summary>Kept in memory; written as persistentDataPath/PlayerPrefs.txt (JSON) by Save and on Quit.</summary>
+// Kept in memory; written as persistentDataPath/PlayerPrefs.txt (JSON) by Save and on Quit.
 public static class PlayerPrefs
 {
     internal static Dictionary<string, string> s_dic;  // value prefixed with its type: i, f or s
@@ -117,8 +117,6 @@ public static class PlayerPrefs
     public static void SetFloat(string key, float value) => Dic[key] = "f" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
     public static void SetString(string key, string value) => Dic[key] = "s" + value;
     public static bool HasKey(string key) => Dic.ContainsKey(key);
-    public static void DeleteKey(string key) => Dic.Remove(key);
-    public static void DeleteAll() => Dic.Clear();
     public static void Save()
     {
         string json = JsonSerializer.Serialize(Dic, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
@@ -127,7 +125,7 @@ public static class PlayerPrefs
     }
 }
 
-/// <summary>Off Android, as here, the Java bridge throws.</summary>
+// Off Android, as here, the Java bridge throws.
 public class AndroidJavaObject
 {
     protected static Exception NotHere() => new Exception("AndroidJavaObject is only supported on Android");
@@ -144,7 +142,7 @@ public class AndroidJavaClass : AndroidJavaObject
     public AndroidJavaClass(string className) => throw NotHere();
 }
 
-/// <summary>Layers: 0 Default, 2 Ignore Raycast, 5 UI, 8 Ground.</summary>
+// Layers: 0 Default, 2 Ignore Raycast, 5 UI, 8 Ground.
 public struct LayerMask
 {
     private static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "Ground" };
@@ -155,7 +153,7 @@ public struct LayerMask
     public static int GetMask(params string[] names) => names.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
 }
 
-/// <summary>Finishes at the start of a later frame (Step counts its frames down).</summary>
+// Finishes at the start of a later frame (Step counts its frames down).
 public class AsyncOperation : YieldInstruction
 {
     internal int m_iFramesLeft;

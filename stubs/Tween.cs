@@ -9,7 +9,7 @@ public delegate void TweenCallback();
 
 public enum Ease { Linear, InQuad, OutQuad, InOutQuad, OutBack }
 
-/// <summary>Runs from the value at its first frame to the end value over its duration (game time).</summary>
+// Runs from the value at its first frame to the end value over its duration (game time).
 public class Tweener
 {
     internal readonly Transform m_target;
@@ -25,7 +25,6 @@ public class Tweener
     internal Tweener(Transform target, Vector3 end, float duration) { m_target = target; m_end = end; m_fDuration = duration; }
     public Tweener OnComplete(TweenCallback action) { m_onComplete = action; return this; }
     public Tweener SetEase(Ease ease) { m_ease = ease; return this; }
-    public bool IsActive() => !m_bKilled;
     public void Kill(bool complete = false)
     {
         if (m_bKilled) return;
@@ -46,7 +45,7 @@ public class Tweener
         };
         m_target.localScale = Vector3.LerpUnclamped(m_start, m_end, e);
     }
-    /// <summary>One frame; true when finished.</summary>
+    // One frame; true when finished.
     internal bool Step(float dt)
     {
         m_fElapsed += dt;
@@ -68,7 +67,7 @@ public static class DOTween
     private static readonly List<Tweener> s_lst = new();
     internal static Tweener Add(Tweener t) { s_lst.Add(t); return t; }
 
-    /// <summary>Kills the tweens of that target (a Transform); returns how many.</summary>
+    // Kills the tweens of that target (a Transform); returns how many.
     public static int Kill(object target, bool complete = false)
     {
         List<Tweener> l = s_lst.FindAll(t => !t.m_bKilled && ReferenceEquals(t.m_target, target));
@@ -83,7 +82,7 @@ public static class DOTween
         return l.Count;
     }
 
-    /// <summary>Called by the engine once a frame; tweens of destroyed targets just stop.</summary>
+    // Called by the engine once a frame; tweens of destroyed targets just stop.
     internal static void Step(float dt)
     {
         foreach (Tweener t in s_lst.ToArray())

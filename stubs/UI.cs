@@ -10,14 +10,14 @@ public class Graphic : UIBehaviour
     public RectTransform rectTransform => transform as RectTransform;
 }
 
-/// <summary>fillAmount is kept in 0..1.</summary>
+// fillAmount is kept in 0..1.
 public class Image : Graphic
 {
     private float m_fFill = 1f;
     public float fillAmount { get => m_fFill; set => m_fFill = Mathf.Clamp01(value); }
 }
 
-/// <summary>SetNativeSize takes the texture's size (nothing without a texture).</summary>
+// SetNativeSize takes the texture's size (nothing without a texture).
 public class RawImage : Graphic
 {
     public Texture texture;
