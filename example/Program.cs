@@ -18,5 +18,8 @@ public static class Program
             if (output.Length > 0)
                 Console.WriteLine(output);
         }
+        // Input ended: the player closes the app, as Unity does on quit.
+        if (!EngineHost.QuitRequested)
+            Application.Quit();
     }
 }

@@ -382,6 +382,8 @@ internal static class Engine
     }
 
     private static readonly Dictionary<Type, List<FieldInfo>> s_dicFields = new();
+    internal static readonly HashSet<FieldInfo> s_viewFields = new();  // set by a view: serialized like [SerializeField]
+    internal static void AddViewField(FieldInfo f) { if (s_viewFields.Add(f)) s_dicFields.Clear(); }
     // What Unity would serialize: the engine components' own state, and the public or [SerializeField]
     // fields of scripts (and of [Serializable] classes) whose type Unity serializes.
     private static List<FieldInfo> SerializedFields(Type type)
@@ -391,7 +393,7 @@ internal static class Engine
         for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(f.FieldType)
-                    && (t.Assembly == typeof(Object).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                    && (t.Assembly == typeof(Object).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField), false) || s_viewFields.Contains(f)))
                     list.Add(f);
         return s_dicFields[type] = list;
     }

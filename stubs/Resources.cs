@@ -177,7 +177,7 @@ internal static class Prefab
         const BindingFlags F = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {
-            if (t.GetField(name, F) is FieldInfo f) { f.SetValue(target, Convert(value, f.FieldType, root, where)); return; }
+            if (t.GetField(name, F) is FieldInfo f) { f.SetValue(target, Convert(value, f.FieldType, root, where)); Engine.AddViewField(f); return; }
             if (t.GetProperty(name, F) is PropertyInfo p && p.CanWrite) { p.SetValue(target, Convert(value, p.PropertyType, root, where)); return; }
         }
         throw new FormatException(where + "no such field or property");
