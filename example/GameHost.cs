@@ -56,7 +56,7 @@ public static class GameHost
         GameObject fountainObj = new GameObject("FountainMgr");
         BoxCollider[] cols = new BoxCollider[3];
         GameObject[] effs = new GameObject[3];
-        Vector3[] fountainPos = { new Vector3(0, 0, 0), new Vector3(-25, 0, 20), new Vector3(25, 0, -20) };
+        Vector3[] fountainPos = { new Vector3(0, 0, 0), new Vector3(-15, 0, 12), new Vector3(15, 0, -12) };
         for (int i = 0; i < 3; i++)
         {
             GameObject f = Child(fountainObj, "Fountain" + i, fountainPos[i]);
