@@ -10,42 +10,29 @@ public class GameSceneMgr : SingletonNoMono<GameSceneMgr> {
 
 	//开始游戏
 	public void StartGame(int _aiCount) {
-		// A match left over is cleared first, keeping the power-ups chosen for this one.
-		if(PlayerCreateMgr.Instance.pPlayer != null) {
-			ClearMatch();
-		}
 		GamePanel _gamePanel = UIManage.Instance.GetPanel("GamePanel") as GamePanel;
 		PlayerCreateMgr.Instance.CreateBoats(_aiCount);
-		if(_gamePanel != null) {
-			_gamePanel.CreatePlayerNameItem(PlayerCreateMgr.Instance.pPlayer);
-			for(int i = 0; i < PlayerCreateMgr.Instance.pLstAIPlayer.Count; i++) {
-				AIPlayer _ai = PlayerCreateMgr.Instance.pLstAIPlayer[i];
-				_gamePanel.CreatePlayerNameItem(_ai);
-				_gamePanel.CreateAIIconItem(_ai);
-			}
-			if(GlobalMgr.Instance.pIsAddPeople) {
-				_gamePanel.ShowAddPeopleEff();
-			}
-			_gamePanel.StarGame();
+		_gamePanel.CreatePlayerNameItem(PlayerCreateMgr.Instance.pPlayer);
+		for(int i = 0; i < PlayerCreateMgr.Instance.pLstAIPlayer.Count; i++) {
+			AIPlayer _ai = PlayerCreateMgr.Instance.pLstAIPlayer[i];
+			_gamePanel.CreatePlayerNameItem(_ai);
+			_gamePanel.CreateAIIconItem(_ai);
 		}
+		if(GlobalMgr.Instance.pIsAddPeople) {
+			_gamePanel.ShowAddPeopleEff();
+		}
+		_gamePanel.StarGame();
 		ItemCreateMgr.Instance.InitWaterPeople(WATER_PEOPLE_COUNT);
 	}
 
 	//比赛结束回收：船、人物、特效、名牌和图标，以及道具标记
 	public void Recycle() {
-		ClearMatch();
-		GlobalMgr.Instance.pIsSpeedUp = false;
-		GlobalMgr.Instance.pIsSuper = false;
-		GlobalMgr.Instance.pIsShield = false;
-	}
-
-	private void ClearMatch() {
 		PlayerCreateMgr.Instance.Recycle();
 		ItemCreateMgr.Instance.Recycle();
 		EffectCreateMgr.Instance.Recycle();
-		GamePanel _gamePanel = UIManage.Instance.GetPanel("GamePanel") as GamePanel;
-		if(_gamePanel != null) {
-			_gamePanel.Recycle();
-		}
+		(UIManage.Instance.GetPanel("GamePanel") as GamePanel).Recycle();
+		GlobalMgr.Instance.pIsSpeedUp = false;
+		GlobalMgr.Instance.pIsSuper = false;
+		GlobalMgr.Instance.pIsShield = false;
 	}
 }

@@ -24,6 +24,7 @@ public class JoystickThumb : MonoBehaviour {
 
     private Camera m_uiCamera;
     private RectTransform m_myRT;
+    private GamePanel m_gamePanel;
 
     private Vector3 m_dir = Vector3.zero;
 
@@ -46,6 +47,7 @@ public class JoystickThumb : MonoBehaviour {
 
         m_uiCamera = UIManage.Instance.pCamera2D;
         m_myRT = GetComponent<RectTransform>();
+        m_gamePanel = GetComponentInParent<GamePanel>();
     }
 
     public Color ThumbColor
@@ -64,9 +66,8 @@ public class JoystickThumb : MonoBehaviour {
     {
         if (enabled && this.gameObject.activeInHierarchy == true)
         {
-            GamePanel gamePanel = UIManage.Instance.GetPanel("GamePanel") as GamePanel;
-            if (gamePanel != null && pressed) gamePanel.OnMoveStart();
-            else if (gamePanel != null && m_bIsPressed) gamePanel.OnMoveEnd();
+            if (pressed) m_gamePanel.OnMoveStart();
+            else if (m_bIsPressed) m_gamePanel.OnMoveEnd();
             m_bIsPressed = pressed;
             if (m_bIsPressed)
             {
@@ -144,8 +145,7 @@ public class JoystickThumb : MonoBehaviour {
 
 
                     m_dir = dirV3;
-                    GamePanel gamePanel = UIManage.Instance.GetPanel("GamePanel") as GamePanel;
-                    if (gamePanel != null) gamePanel.OnMove(new Vector2(m_dir.x, m_dir.z));
+                    m_gamePanel.OnMove(new Vector2(m_dir.x, m_dir.z));
                 }
 
             }

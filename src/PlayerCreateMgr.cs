@@ -21,7 +21,6 @@ public class PlayerCreateMgr : SingletonNoMono<PlayerCreateMgr> {
 	private Player m_player;
 	private List<AIPlayer> m_lstAIPlayer = new List<AIPlayer>();
 	private List<PlayerPeopleRanking> m_lstPeopleRanking = new List<PlayerPeopleRanking>();
-	private List<PlayerKillRanking> m_lstKillRanking = new List<PlayerKillRanking>();
 	private PlayerPeopleRanking m_playerRanking;
 	private List<string> m_lstSureAiName = new List<string>();
 
@@ -75,9 +74,6 @@ public class PlayerCreateMgr : SingletonNoMono<PlayerCreateMgr> {
 
 	//创建玩家和AI的船：玩家在出生点0，AI依次在后面的出生点
 	public void CreateBoats(int _aiCount) {
-		if(m_lstSureAiName.Count < _aiCount) {
-			InitRandAiName(_aiCount);
-		}
 		Vector3 _pos, _euler;
 		GetSpawnPos(0, out _pos, out _euler);
 		m_player = CreatePlayerBoat(PlayerData.Instance.pBoat, _pos, _euler).AddComponent<Player>();
@@ -113,17 +109,12 @@ public class PlayerCreateMgr : SingletonNoMono<PlayerCreateMgr> {
 		PlayerPeopleRanking _ranking = _playerBase.InitPeopleRanking(_offset);
 		_ranking.SetPeopleCount(_playerBase.GetPeopleCount());
 		m_lstPeopleRanking.Add(_ranking);
-		PlayerKillRanking _killRanking = _playerBase.InitKillRanking(_offset);
-		_killRanking.SetKillCount(0);
-		m_lstKillRanking.Add(_killRanking);
+		_playerBase.InitKillRanking(_offset).SetKillCount(0);
 		return _ranking;
 	}
 
 	//玩家按人数的名次 1..n
 	public int GetRank() {
-		if(m_playerRanking == null) {
-			return 1;
-		}
 		int _rank = 1;
 		for(int i = 0; i < m_lstPeopleRanking.Count; i++) {
 			if(m_lstPeopleRanking[i].pPeopleCount > m_playerRanking.pPeopleCount) {
@@ -166,35 +157,18 @@ public class PlayerCreateMgr : SingletonNoMono<PlayerCreateMgr> {
 
 	//出生点数据
 	private PlayerPosData GetPosData() {
-		if(LoadJson.Instance.pPlayerPosParentData == null) {
-			LoadJson.Instance.LoadPlayerPos();
-		}
-		List<PlayerPosData> _lstData = LoadJson.Instance.pPlayerPosParentData.lstPlayerPosData;
-		for(int i = 0; i < _lstData.Count; i++) {
-			if(_lstData[i].levelName == "GameScene") {
-				return _lstData[i];
-			}
-		}
-		return _lstData[0];
+		return LoadJson.Instance.pPlayerPosParentData.lstPlayerPosData.Find(_data => _data.levelName == "GameScene");
 	}
 
 	private int GetSpawnCount() {
 		return GetPosData().GetPos().Count;
 	}
 
-	//第 _index 个出生点；超出数量时放在外圈
+	//第 _index 个出生点
 	private void GetSpawnPos(int _index, out Vector3 _pos, out Vector3 _euler) {
 		PlayerPosData _data = GetPosData();
-		List<Vector3> _lstPos = _data.GetPos();
-		List<Vector3> _lstAngle = _data.GetAngle();
-		if(_index < _lstPos.Count) {
-			_pos = _lstPos[_index];
-			_euler = _index < _lstAngle.Count ? _lstAngle[_index] : Vector3.zero;
-			return;
-		}
-		float _angle = _index * 137.5f;
-		_pos = new Vector3(Mathf.Sin(_angle * Mathf.Deg2Rad), 0, Mathf.Cos(_angle * Mathf.Deg2Rad)) * 50;
-		_euler = new Vector3(0, _angle + 180, 0);
+		_pos = _data.GetPos()[_index];
+		_euler = _data.GetAngle()[_index];
 	}
 
 	//回收所有船
@@ -211,6 +185,5 @@ public class PlayerCreateMgr : SingletonNoMono<PlayerCreateMgr> {
 		m_playerRanking = null;
 		m_lstAIPlayer.Clear();
 		m_lstPeopleRanking.Clear();
-		m_lstKillRanking.Clear();
 	}
 }
