@@ -22,7 +22,7 @@ public class ItemCreateMgr : SingletonNoMono<ItemCreateMgr> {
 			return null;
 		}
 		ItemPeople _itemPeople = null;
-		while(_itemPeople == null && m_lstPool.Count > 0) {
+		if(m_lstPool.Count > 0) {
 			_itemPeople = m_lstPool[0];
 			m_lstPool.RemoveAt(0);
 		}
