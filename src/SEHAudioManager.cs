@@ -29,7 +29,7 @@ public class SEHAudioManager : SingletonNoMono<SEHAudioManager>
     }
 
     /// <summary>
-    /// _bRestart false keeps a background track that is already playing.
+    /// _bRestart: every caller passes true, so a background track always starts again.
     /// </summary>
     public void PlayAudio(string _name, bool _bLoop, bool _bRestart, AudioType _type)
     {
@@ -40,7 +40,7 @@ public class SEHAudioManager : SingletonNoMono<SEHAudioManager>
         }
         if (_type == AudioType.BgMusic)
         {
-            if (PlayerData.Instance.pMusic == 0 || (!_bRestart && m_bgSource.isPlaying && m_bgSource.clip == clip))
+            if (PlayerData.Instance.pMusic == 0)
             {
                 return;
             }

@@ -18,19 +18,13 @@ public class Object
     public virtual string name { get => m_strName; set => m_strName = value ?? ""; }
 
     internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_bDestroyed;
-    public static implicit operator bool(Object o) => !IsNull(o);
     public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
     public static bool operator !=(Object a, Object b) => !(a == b);
     public override bool Equals(object o) => o is Object u ? this == u : o == null && m_bDestroyed;
     public override int GetHashCode() => base.GetHashCode();
 
     public static Object Instantiate(Object original) => Engine.Clone(original, null, false, null);
-    public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, parent, false, null);
-    public static Object Instantiate(Object original, Transform parent, bool worldSpace) => Engine.Clone(original, parent, worldSpace, null);
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, null, true, (position, rotation));
     public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
 
     // Takes effect at the end of the frame, or t seconds of game time later.
     public static void Destroy(Object obj, float t = 0f)
@@ -46,15 +40,10 @@ public class Object
         else Engine.SetDDOL(go, true);
     }
 
-    public static T FindObjectOfType<T>() where T : Object
-    {
-        foreach (T c in Engine.ActiveComponents<T>()) return c;
-        return null;
-    }
     public static T[] FindObjectsOfType<T>() where T : Object => new List<T>(Engine.ActiveComponents<T>()).ToArray();
 }
 
-public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+public enum SendMessageOptions { RequireReceiver }
 
 public sealed class GameObject : Object
 {
@@ -67,10 +56,6 @@ public sealed class GameObject : Object
     public int layer;
 
     public GameObject(string name) : this(name, false) { }
-    public GameObject(string name, params Type[] components) : this(name, false)
-    {
-        foreach (Type t in components) AddComponent(t);
-    }
     internal GameObject(string name, bool hidden)
     {
         this.name = name;
@@ -85,11 +70,9 @@ public sealed class GameObject : Object
         if (m_bDestroyed) throw new MissingReferenceException("The GameObject '" + name + "' has been destroyed but you are still trying to access it.");
     }
     public Transform transform { get { Check(); return m_transform; } }
-    public GameObject gameObject => this;
     public bool activeSelf => m_bActive;
     public bool activeInHierarchy => !m_bHidden && !m_bDestroyed && ActiveChain;
     internal bool ActiveChain => m_bActive && (m_transform.m_parent == null || m_transform.m_parent.m_go.ActiveChain);
-    public bool CompareTag(string t) => tag == t;
 
     // Deactivating stops Updates and coroutines below; the first activation runs Awake.
     public void SetActive(bool value)
@@ -183,7 +166,6 @@ public sealed class GameObject : Object
         }
         return null;
     }
-    public static GameObject FindWithTag(string tag) => Engine.s_lstObjects.Find(go => go.activeInHierarchy && go.tag == tag);
 }
 
 public class Component : Object
@@ -199,20 +181,15 @@ public class Component : Object
     }
     public Transform transform => gameObject.transform;
     public override string name { get => m_go.name; set => m_go.name = value; }
-    public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-    public bool CompareTag(string t) => gameObject.tag == t;
+    public string tag { get => gameObject.tag; }
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public Component GetComponent(Type t) => gameObject.GetComponent(t);
-    public T[] GetComponents<T>() => gameObject.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
     public T GetComponentInParent<T>(bool includeInactive = false) => gameObject.GetComponentInParent<T>(includeInactive);
-    public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-        gameObject.SendMessage(methodName, value, options);
 }
 
 // Local position, rotation and scale under a parent; children keep sibling order.
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
     internal Vector3 m_localPos;
     internal Quaternion m_localRot = Quaternion.identity;
@@ -222,7 +199,7 @@ public class Transform : Component, IEnumerable
     internal Transform() { }
 
     public Vector3 localPosition { get => m_localPos; set => m_localPos = value; }
-    public Quaternion localRotation { get => m_localRot; set => m_localRot = value.Norm(); }
+    public Quaternion localRotation { set => m_localRot = value.Norm(); }
     public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
     public Vector3 localEulerAngles { get => m_localRot.eulerAngles; set => m_localRot = Quaternion.Euler(value); }
     public Vector3 position
@@ -237,15 +214,12 @@ public class Transform : Component, IEnumerable
     }
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
-    public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
+    public Vector3 forward { get => rotation * Vector3.forward; }
 
-    public Transform parent { get => m_parent; set => SetParent(value, true); }
+    public Transform parent { get => m_parent; }
     public Transform root => m_parent == null ? this : m_parent.root;
     public int childCount => m_children.Count;
     public Transform GetChild(int index) => m_children[index];
-    public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 
     public void SetParent(Transform p) => SetParent(p, true);
     // Appends as the last child; keeps the world pose when worldPositionStays.
@@ -268,8 +242,6 @@ public class Transform : Component, IEnumerable
         if (p != null && !m_go.m_bHidden) Engine.SetDDOL(m_go, p.root.m_go.m_bDDOL);
         if (was != m_go.activeInHierarchy) Engine.RefreshActive(m_go);
     }
-    public void SetAsLastSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Add(this); } }
-    public void DetachChildren() { foreach (Transform c in m_children.ToArray()) c.SetParent(null); }
 
     // A child by name or by path "A/B", active or not.
     public Transform Find(string path)
@@ -287,18 +259,10 @@ public class Transform : Component, IEnumerable
     }
     public Vector3 InverseTransformPoint(Vector3 p) =>
         Div(Quaternion.Inverse(m_localRot) * ((m_parent == null ? p : m_parent.InverseTransformPoint(p)) - m_localPos), m_localScale);
-    public Vector3 TransformDirection(Vector3 d) => rotation * d;
     private static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
     // Turns about the local axes (Euler degrees).
     public void Rotate(Vector3 euler) => localRotation = m_localRot * Quaternion.Euler(euler);
-    public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-    public void LookAt(Transform target) => LookAt(target.position);
-    public void LookAt(Vector3 worldPosition)
-    {
-        Vector3 d = worldPosition - position;
-        if (d != Vector3.zero) rotation = Quaternion.LookRotation(d);
-    }
 }
 
 public class Behaviour : Component
@@ -307,12 +271,6 @@ public class Behaviour : Component
     public bool enabled
     {
         get => m_bEnabled;
-        set
-        {
-            if (m_bEnabled == value) return;
-            m_bEnabled = value;
-            if (this is MonoBehaviour mb && !m_bDestroyed) Engine.RefreshEnabled(mb);
-        }
     }
     public bool isActiveAndEnabled => m_bEnabled && !m_bDestroyed && m_go.activeInHierarchy;
 }
@@ -336,11 +294,6 @@ public class MonoBehaviour : Behaviour
         co.Advance();
         return co;
     }
-    public void StopCoroutine(Coroutine co) { if (co != null) co.m_bDone = true; }
-    public void StopAllCoroutines() => Engine.StopCoroutines(this);
-    public void Invoke(string methodName, float time) => Engine.s_lstInvokes.Add((this, methodName, Engine.s_dTime + time));
-    public void CancelInvoke() => Engine.s_lstInvokes.RemoveAll(i => i.owner == this);
-    public static void print(object message) => Debug.Log(message);
 }
 
 public class YieldInstruction { }
@@ -393,5 +346,3 @@ public sealed class Coroutine : YieldInstruction
     }
 }
 
-[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

@@ -31,7 +31,6 @@ public class PointerEventData : BaseEventData
 public struct RaycastResult
 {
     public GameObject gameObject;
-    public float distance;
 }
 
 public interface IEventSystemHandler { }

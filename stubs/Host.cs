@@ -29,7 +29,7 @@ public static class EngineHost
             foreach (Component c in go.m_lstComp) c.m_bDestroyed = true;
         }
         Engine.s_lstObjects.Clear(); Engine.s_lstBehaviours.Clear(); Engine.s_lstColliders.Clear();
-        Engine.s_lstPendingDestroy.Clear(); Engine.s_lstCoroutines.Clear(); Engine.s_lstInvokes.Clear();
+        Engine.s_lstPendingDestroy.Clear(); Engine.s_lstCoroutines.Clear();
         Engine.s_lstOps.Clear(); Engine.s_setOverlaps.Clear();
         DG.Tweening.DOTween.KillAll();
         Engine.s_keysPending.Clear(); Engine.s_keysNow.Clear();
@@ -53,7 +53,7 @@ public static class EngineHost
     public static void Step() => Engine.Step();
     public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
 
-    // GetKeyDown and GetKey see the key during the next Step only.
+    // GetKeyDown sees the key during the next Step only.
     public static void PressKey(KeyCode key) => Engine.s_keysPending.Add(key);
 
     // One touch (finger 0) seen by Input during the next Step only; also moves the mouse.
@@ -97,7 +97,6 @@ internal static class Engine
     internal static readonly List<Collider> s_lstColliders = new();
     internal static readonly List<(Object obj, double time)> s_lstPendingDestroy = new();
     internal static readonly List<Coroutine> s_lstCoroutines = new();
-    internal static readonly List<(MonoBehaviour owner, string method, double time)> s_lstInvokes = new();
     internal static readonly List<AsyncOperation> s_lstOps = new();
     internal static HashSet<(Collider, Collider)> s_setOverlaps = new();
     internal static readonly HashSet<KeyCode> s_keysPending = new(), s_keysNow = new();
@@ -129,15 +128,9 @@ internal static class Engine
             if (!mb.m_bStarted && Runnable(mb)) RunStart(mb);
             if (Runnable(mb)) Run(mb, false);
         }
-        // 4. coroutines and Invoke
+        // 4. coroutines
         foreach (Coroutine co in s_lstCoroutines.ToArray())
             if (!co.m_bDone && !co.m_owner.m_bDestroyed && co.Ready()) co.Advance();
-        foreach (var inv in s_lstInvokes.ToArray())
-        {
-            if (inv.time > s_dTime + 1e-5 && !inv.owner.m_bDestroyed) continue;
-            s_lstInvokes.Remove(inv);
-            if (!inv.owner.m_bDestroyed) Call(inv.owner, inv.method, null, false);
-        }
         // 5. LateUpdate
         foreach (MonoBehaviour mb in s_lstBehaviours.ToArray())
             if (mb.m_bStarted && Runnable(mb)) Run(mb, true);
@@ -256,11 +249,6 @@ internal static class Engine
         }
         foreach (Transform child in go.m_transform.m_children.ToArray())
             if (child.m_go.m_bActive) RefreshActive(child.m_go);
-    }
-    internal static void RefreshEnabled(MonoBehaviour mb)
-    {
-        if (!mb.m_bAwoken || !mb.m_go.activeInHierarchy) return;
-        if (mb.enabled) Activate(mb); else Disable(mb);
     }
 
     internal static void StopCoroutines(MonoBehaviour mb) { foreach (Coroutine co in s_lstCoroutines) if (co.m_owner == mb) co.m_bDone = true; }
@@ -382,9 +370,9 @@ internal static class Engine
     }
 
     private static readonly Dictionary<Type, List<FieldInfo>> s_dicFields = new();
-    internal static readonly HashSet<FieldInfo> s_viewFields = new();  // set by a view: serialized like [SerializeField]
+    internal static readonly HashSet<FieldInfo> s_viewFields = new();  // fields set by a view are serialized too
     internal static void AddViewField(FieldInfo f) { if (s_viewFields.Add(f)) s_dicFields.Clear(); }
-    // What Unity would serialize: the engine components' own state, and the public or [SerializeField]
+    // What Unity would serialize: the engine components' own state, and the public
     // fields of scripts (and of [Serializable] classes) whose type Unity serializes.
     private static List<FieldInfo> SerializedFields(Type type)
     {
@@ -393,7 +381,7 @@ internal static class Engine
         for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(f.FieldType)
-                    && (t.Assembly == typeof(Object).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField), false) || s_viewFields.Contains(f)))
+                    && (t.Assembly == typeof(Object).Assembly || f.IsPublic || s_viewFields.Contains(f)))
                     list.Add(f);
         return s_dicFields[type] = list;
     }

@@ -29,8 +29,6 @@ public class CharacterController : Collider
     public float radius = 0.5f, height = 2f;
     public Vector3 center;
     [NonSerialized] private bool m_bGrounded;
-    // After a Move that is not upward: a solid (non-trigger) collider just under the bottom.
-    public bool isGrounded => m_bGrounded;
     public override Bounds bounds
     {
         get
@@ -65,7 +63,7 @@ public struct RaycastHit
 
 public static class Physics
 {
-    public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = ~0;
+    public const int DefaultRaycastLayers = ~(1 << 2);
 
     // Slab test; a ray starting inside the box hits it at distance 0.
     private static bool HitBox(Bounds b, Ray ray, out float dist, out Vector3 normal)
@@ -107,24 +105,10 @@ public static class Physics
         hitInfo = hits.Length > 0 ? hits[0] : default;
         return hits.Length > 0;
     }
-    public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-        Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-    public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-        Cast(new Ray(origin, direction), maxDistance, layerMask).Length > 0;
     public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
         Cast(ray, maxDistance, layerMask);
     public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
         Cast(new Ray(origin, direction), maxDistance, layerMask);
-
-    public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default, int layerMask = AllLayers) =>
-        Engine.s_lstColliders.FindAll(c => c.Live && (layerMask & (1 << c.m_go.layer)) != 0 && new Bounds(center, halfExtents * 2f).Intersects(c.bounds)).ToArray();
-    public static Collider[] OverlapSphere(Vector3 p, float radius, int layerMask = AllLayers) =>
-        Engine.s_lstColliders.FindAll(c =>
-        {
-            Bounds b = c.bounds;
-            Vector3 q = new(Mathf.Clamp(p.x, b.min.x, b.max.x), Mathf.Clamp(p.y, b.min.y, b.max.y), Mathf.Clamp(p.z, b.min.z, b.max.z));
-            return c.Live && (layerMask & (1 << c.m_go.layer)) != 0 && (q - p).sqrMagnitude <= radius * radius;
-        }).ToArray();
 
     // A trigger and the CharacterController of another object: OnTriggerEnter on both objects once
     // when they begin to overlap, OnTriggerExit when they part (while both are still live).

@@ -7,7 +7,7 @@ namespace UnityEngine;
 // Projects onto the whole 720x1280 screen: perspective (fieldOfView) or orthographic (orthographicSize).
 public class Camera : Behaviour
 {
-    public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+    public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f;
     public bool orthographic;
     public float aspect => (float)Screen.width / Screen.height;
     private float HalfHeight(float z) => orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
@@ -34,11 +34,10 @@ public class Camera : Behaviour
     }
 }
 
-// anchoredPosition(3D) is the local position; sizeDelta is kept (no layout).
+// anchoredPosition3D is the local position; sizeDelta is kept (no layout).
 public class RectTransform : Transform
 {
     public Vector2 sizeDelta;
-    public Vector2 anchoredPosition { get => m_localPos; set => m_localPos = new Vector3(value.x, value.y, m_localPos.z); }
     public Vector3 anchoredPosition3D { get => m_localPos; set => m_localPos = value; }
 }
 
@@ -77,16 +76,14 @@ public class Material : Object
         foreach (KeyValuePair<string, float> kv in source.m_dicFloats) m_dicFloats[kv.Key] = kv.Value;
     }
     public void SetFloat(string n, float v) => m_dicFloats[n] = v;
-    public float GetFloat(string n) => m_dicFloats.TryGetValue(n, out float v) ? v : 0f;
 }
 
 // .material gives this renderer its own copy on first use, as Unity does; sharedMaterial does not.
 public class Renderer : Component
 {
-    public bool enabled = true;
     private Material m_mat;
     [NonSerialized] private bool m_bOwn;
-    public Material sharedMaterial { get => m_mat; set { m_mat = value; m_bOwn = false; } }
+    public Material sharedMaterial { get => m_mat; }
     public Material material
     {
         get
@@ -98,7 +95,6 @@ public class Renderer : Component
         set { m_mat = value; m_bOwn = true; }
     }
 }
-public class MeshRenderer : Renderer { }
 public class SkinnedMeshRenderer : Renderer { }
 
 public class Texture : Object
@@ -123,7 +119,6 @@ public class AudioSource : Behaviour
 {
     public AudioClip clip;
     public bool loop, mute;
-    public float volume = 1f;
     [NonSerialized] private bool m_bPlaying;
     [NonSerialized] public readonly List<AudioClip> OneShots = new();
     public bool isPlaying => m_bPlaying;
@@ -136,7 +131,6 @@ public class AudioSource : Behaviour
 public class Animator : Behaviour
 {
     [NonSerialized] public readonly List<string> Triggers = new();
-    public float speed = 1f;
     public string LastTrigger => Triggers.Count > 0 ? Triggers[Triggers.Count - 1] : null;
     public void SetTrigger(string name) => Triggers.Add(name);
 }
@@ -145,7 +139,6 @@ public class Animator : Behaviour
 public class Animation : Behaviour
 {
     [NonSerialized] public readonly List<string> Played = new();
-    public string LastPlayed => Played.Count > 0 ? Played[Played.Count - 1] : null;
     public bool Play() => Play("");
     public bool Play(string animation) { Played.Add(animation ?? ""); return true; }
 }

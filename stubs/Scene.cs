@@ -4,13 +4,12 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement;
 
-public enum LoadSceneMode { Single, Additive }
+public enum LoadSceneMode { Single }
 
 public struct Scene
 {
     internal string m_strName;
     public string name => m_strName ?? "";
-    public bool IsValid() => m_strName != null;
 }
 
 // A load replaces the scene at a later frame: every root but the DontDestroyOnLoad ones is
@@ -21,7 +20,6 @@ public static class SceneManager
     public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
     internal static void ResetState() { sceneLoaded = null; s_active = default; }
 
-    public static Scene GetActiveScene() => s_active;
     public static void LoadScene(string sceneName) => new AsyncOperation(0, () => Load(sceneName));
     public static AsyncOperation LoadSceneAsync(string sceneName) => new AsyncOperation(EngineHost.SceneLoadFrames, () => Load(sceneName));
 

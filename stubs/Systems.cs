@@ -12,8 +12,6 @@ public static class Time
 {
     public static float timeScale = 1f;
     public static float deltaTime => (float)(Engine.FRAME * timeScale);
-    public static float unscaledDeltaTime => (float)Engine.FRAME;
-    public static float time => (float)Engine.s_dTime;
     public static int frameCount => Engine.s_iFrame;
 }
 
@@ -26,7 +24,6 @@ public static class Debug
         EngineHost.Logs.Add(line);
         EngineHost.OnLog?.Invoke(line);
     }
-    public static void Log(object message) => Add(message?.ToString() ?? "Null", false);
     public static void LogWarning(object message) => Add("Warning: " + message, false);
     public static void LogError(object message) => Add("Error: " + message, true);
     // The type, message and first lines of the stack.
@@ -34,13 +31,9 @@ public static class Debug
         Add("Exception: " + e.GetType().Name + ": " + e.Message + "\n" + string.Join("\n", (e.StackTrace ?? "").Split('\n').Take(6)).TrimEnd(), true);
 }
 
-public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
 public static class Application
 {
     public static int targetFrameRate = -1;
-    public static bool isPlaying => true;
-    public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
     // GAME_DATA_DIR if set (read each time), else SaveData beside the program.
     public static string persistentDataPath =>
         Environment.GetEnvironmentVariable("GAME_DATA_DIR") is string d && d.Length > 0 ? d : Path.Combine(AppContext.BaseDirectory, "SaveData");
@@ -71,21 +64,16 @@ public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 public struct Touch
 {
-    public int fingerId;
     public Vector2 position, deltaPosition;
     public TouchPhase phase;
 }
 
 public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32 }
 
-// What EngineHost.PressKey/SetTouch queued for this frame; the touch doubles as mouse button 0.
+// What EngineHost.PressKey/SetTouch queued for this frame; the touch also sets mousePosition.
 public static class Input
 {
     public static bool GetKeyDown(KeyCode key) => Engine.s_keysNow.Contains(key);
-    public static bool GetKey(KeyCode key) => Engine.s_keysNow.Contains(key);
-    public static bool GetMouseButtonDown(int b) => b == 0 && Engine.s_touchNow?.phase == TouchPhase.Began;
-    public static bool GetMouseButton(int b) => b == 0 && Engine.s_touchNow?.phase is TouchPhase.Began or TouchPhase.Moved or TouchPhase.Stationary;
-    public static bool GetMouseButtonUp(int b) => b == 0 && Engine.s_touchNow?.phase is TouchPhase.Ended or TouchPhase.Canceled;
     public static Vector3 mousePosition => Engine.s_mousePos;
     public static int touchCount => Engine.s_touchNow.HasValue ? 1 : 0;
     public static Touch GetTouch(int index) =>
@@ -111,12 +99,9 @@ public static class PlayerPrefs
     }
     private static string Get(string key, char type) => Dic.TryGetValue(key, out string v) && v[0] == type ? v.Substring(1) : null;
     public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string s ? int.Parse(s) : defaultValue;
-    public static float GetFloat(string key, float defaultValue = 0f) => Get(key, 'f') is string s ? float.Parse(s, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
     public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
     public static void SetInt(string key, int value) => Dic[key] = "i" + value;
-    public static void SetFloat(string key, float value) => Dic[key] = "f" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
     public static void SetString(string key, string value) => Dic[key] = "s" + value;
-    public static bool HasKey(string key) => Dic.ContainsKey(key);
     public static void Save()
     {
         string json = JsonSerializer.Serialize(Dic, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
@@ -129,12 +114,10 @@ public static class PlayerPrefs
 public class AndroidJavaObject
 {
     protected static Exception NotHere() => new Exception("AndroidJavaObject is only supported on Android");
-    public AndroidJavaObject(string className, params object[] args) => throw NotHere();
     protected AndroidJavaObject() { }
     public void Call(string methodName, params object[] args) => throw NotHere();
     public T Call<T>(string methodName, params object[] args) => throw NotHere();
     public void CallStatic(string methodName, params object[] args) => throw NotHere();
-    public T CallStatic<T>(string methodName, params object[] args) => throw NotHere();
     public T GetStatic<T>(string fieldName) => throw NotHere();
 }
 public class AndroidJavaClass : AndroidJavaObject
@@ -146,9 +129,6 @@ public class AndroidJavaClass : AndroidJavaObject
 public struct LayerMask
 {
     private static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "Ground" };
-    public int value;
-    public static implicit operator int(LayerMask m) => m.value;
-    public static implicit operator LayerMask(int v) => new LayerMask { value = v };
     public static int NameToLayer(string name) => Array.IndexOf(s_names, name);
     public static int GetMask(params string[] names) => names.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
 }
@@ -157,14 +137,12 @@ public struct LayerMask
 public class AsyncOperation : YieldInstruction
 {
     internal int m_iFramesLeft;
-    private readonly int m_iTotal;
     private readonly Action m_onDone;
-    public bool allowSceneActivation { get; set; } = true;
+    public bool allowSceneActivation { get; } = true;
     public bool isDone { get; private set; }
-    public float progress => isDone ? 1f : m_iTotal == 0 ? 0.9f : 0.9f * (m_iTotal - m_iFramesLeft) / m_iTotal;
     internal AsyncOperation(int frames, Action onDone)
     {
-        m_iFramesLeft = m_iTotal = frames;
+        m_iFramesLeft = frames;
         m_onDone = onDone;
         Engine.s_lstOps.Add(this);
     }

@@ -5,10 +5,6 @@ using UnityEngine;
 
 namespace DG.Tweening;
 
-public delegate void TweenCallback();
-
-public enum Ease { Linear, InQuad, OutQuad, InOutQuad, OutBack }
-
 // Runs from the value at its first frame to the end value over its duration (game time).
 public class Tweener
 {
@@ -19,31 +15,13 @@ public class Tweener
     private float m_fElapsed;
     private bool m_bStarted;
     internal bool m_bKilled;
-    internal Ease m_ease = Ease.OutQuad;
-    internal TweenCallback m_onComplete;
 
     internal Tweener(Transform target, Vector3 end, float duration) { m_target = target; m_end = end; m_fDuration = duration; }
-    public Tweener OnComplete(TweenCallback action) { m_onComplete = action; return this; }
-    public Tweener SetEase(Ease ease) { m_ease = ease; return this; }
-    public void Kill(bool complete = false)
-    {
-        if (m_bKilled) return;
-        m_bKilled = true;
-        if (complete) { Apply(1f); m_onComplete?.Invoke(); }
-    }
-
     private void Apply(float t)
     {
         if (!m_bStarted) { m_bStarted = true; m_start = m_target.localScale; }
-        float e = m_ease switch
-        {
-            Ease.Linear => t,
-            Ease.InQuad => t * t,
-            Ease.InOutQuad => t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t),
-            Ease.OutBack => 1 + 2.70158f * (t - 1) * (t - 1) * (t - 1) + 1.70158f * (t - 1) * (t - 1),
-            _ => 1 - (1 - t) * (1 - t),
-        };
-        m_target.localScale = Vector3.LerpUnclamped(m_start, m_end, e);
+        // DOTween's default ease, OutQuad.
+        m_target.localScale = Vector3.LerpUnclamped(m_start, m_end, 1 - (1 - t) * (1 - t));
     }
     // One frame; true when finished.
     internal bool Step(float dt)
@@ -51,7 +29,7 @@ public class Tweener
         m_fElapsed += dt;
         bool done = m_fElapsed >= m_fDuration;
         Apply(done ? 1f : m_fElapsed / m_fDuration);
-        if (done) { m_bKilled = true; m_onComplete?.Invoke(); }
+        if (done) { m_bKilled = true; }
         return done;
     }
 }
@@ -67,20 +45,7 @@ public static class DOTween
     private static readonly List<Tweener> s_lst = new();
     internal static Tweener Add(Tweener t) { s_lst.Add(t); return t; }
 
-    // Kills the tweens of that target (a Transform); returns how many.
-    public static int Kill(object target, bool complete = false)
-    {
-        List<Tweener> l = s_lst.FindAll(t => !t.m_bKilled && ReferenceEquals(t.m_target, target));
-        l.ForEach(t => t.Kill(complete));
-        return l.Count;
-    }
-    public static int KillAll(bool complete = false)
-    {
-        List<Tweener> l = s_lst.FindAll(t => !t.m_bKilled);
-        l.ForEach(t => t.Kill(complete));
-        s_lst.Clear();
-        return l.Count;
-    }
+    public static void KillAll() { s_lst.Clear(); }
 
     // Called by the engine once a frame; tweens of destroyed targets just stop.
     internal static void Step(float dt)

@@ -5,8 +5,6 @@ namespace UnityEngine.UI;
 
 public class Graphic : UIBehaviour
 {
-    public Color color = Color.white;
-    public bool raycastTarget = true;
     public RectTransform rectTransform => transform as RectTransform;
 }
 
