@@ -69,7 +69,7 @@ public static class Resources
 /// A view: one object a line, two spaces of indentation per depth, then tokens (whitespace outside (), [] and
 /// quotes separates them): components "Name" or "Name(field=value, ...)", flags "!inactive", "tag=X",
 /// "layer=N|Name", "pos=(x,y,z)", "scale=(x,y,z)". Values: numbers, true/false, words or "text", (x,y[,z]),
-/// paths from the root ("." is the root) or Resources paths for references, [a, b] for lists, null.
+/// paths from the root ("." is the root) for references, [a, b] for lists, null.
 /// </summary>
 internal static class Prefab
 {
@@ -208,10 +208,9 @@ internal static class Prefab
         if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
         {
             Transform t = v == "." ? root.m_transform : root.m_transform.Find(v);
-            if (t == null) return Resources.Load(v, type) ?? throw new FormatException(where + "no object at path " + v);
+            if (t == null) throw new FormatException(where + "no object at path " + v);
             return type == typeof(GameObject) ? t.m_go : t.m_go.GetComponent(type) ?? throw new FormatException(where + "no " + type.Name + " on " + v);
         }
-        if (typeof(Object).IsAssignableFrom(type)) return Resources.Load(Unquote(v), type) ?? throw new FormatException(where + "no asset " + v);
         throw new FormatException(where + "cannot set a " + type.Name);
     }
 }
