@@ -44,6 +44,7 @@ public class StartupTest : GameFixture
 
         string screen = Screen();
         Assert.Equal("music: Bgm_Main", screen.Split('\n').Last());
+        Assert.Contains("GradingImage tex=0\n", screen);  // the badge of the saved grade
         AssertNoExceptions();
     }
 }
