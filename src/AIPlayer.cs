@@ -2,26 +2,17 @@ using UnityEngine;
 
 /// <summary>
 /// An AI boat: always moves forward and turns smoothly toward a target, which is the next road
-/// point, a passenger nearby, or the centre when it strays past the arena edge.
+/// point, or the centre when it strays past the arena edge; it picks up whatever passengers it passes.
 /// </summary>
 public class AIPlayer : BoatPlayer {
 	//转向速度（度/秒）
-	private const float TURN_SPEED = 150f;
+	private float m_fTurnSpeed = 150f;
 	//超出这个距离就掉头回中心
-	private const float MAX_RANGE = 80f;
-	//追人距离
-	private const float CHASE_RANGE = 20f;
-	//追一个人最多多久
-	private const float CHASE_TIME = 3f;
-	//思考间隔
-	private const float THINK_TIME = 0.5f;
+	private float m_fMaxRange = 80f;
 
 	private Vector3 m_targetPos;
 	private bool m_bHasTarget;
 	private bool m_bBack;
-	private ItemPeople m_targetPeople;
-	private float m_fChaseTime;
-	private float m_fThinkTime;
 
 	//初始化AI
 	public void InitAI(string _name, int _soleID, int _skinID) {
@@ -38,7 +29,6 @@ public class AIPlayer : BoatPlayer {
 		m_dir = Vector3.zero;
 		m_bHasTarget = false;
 		m_bBack = false;
-		m_targetPeople = null;
 	}
 
 	void Update() {
@@ -47,7 +37,7 @@ public class AIPlayer : BoatPlayer {
 		}
 		Think();
 		if(m_bHasTarget) {
-			TurnTo(m_targetPos - transform.position, TURN_SPEED);
+			TurnTo(m_targetPos - transform.position, m_fTurnSpeed);
 		}
 		// Always forward, at the current speed.
 		m_curVelocity.z = m_fMoveSpeed;
@@ -59,10 +49,9 @@ public class AIPlayer : BoatPlayer {
 		Vector3 _pos = transform.position;
 		_pos.y = 0;
 		//超出场地：回中心
-		if(_pos.magnitude > MAX_RANGE) {
+		if(_pos.magnitude > m_fMaxRange) {
 			if(!m_bBack) {
 				m_bBack = true;
-				m_targetPeople = null;
 				SetTarget(new Vector3(Random.Range(-20f, 20f), 0, Random.Range(-20f, 20f)));
 			}
 			return;
@@ -71,26 +60,6 @@ public class AIPlayer : BoatPlayer {
 		//到达目标后保持航向
 		if(m_bHasTarget && (m_targetPos - _pos).magnitude < 3f) {
 			m_bHasTarget = false;
-		}
-		//追人
-		if(m_targetPeople != null) {
-			m_fChaseTime += Time.deltaTime;
-			if(!m_targetPeople.IsIdle() || m_fChaseTime > CHASE_TIME) {
-				m_targetPeople = null;
-				m_bHasTarget = false;
-			} else {
-				m_targetPos = m_targetPeople.transform.position;
-			}
-		}
-		m_fThinkTime += Time.deltaTime;
-		if(m_targetPeople == null && m_fThinkTime >= THINK_TIME) {
-			m_fThinkTime = 0;
-			ItemPeople _itemPeople = ItemCreateMgr.Instance.GetNearPeople(_pos, CHASE_RANGE);
-			if(_itemPeople != null) {
-				m_targetPeople = _itemPeople;
-				m_fChaseTime = 0;
-				SetTarget(_itemPeople.transform.position);
-			}
 		}
 	}
 
@@ -107,7 +76,6 @@ public class AIPlayer : BoatPlayer {
 		if(_roadPoint != null && !m_bDead && !m_bBack) {
 			Vector3 _dir = _roadPoint.GetDir();
 			if(_dir != Vector3.zero) {
-				m_targetPeople = null;
 				SetTarget(_dir);
 			}
 		}

@@ -13,7 +13,7 @@ public class BoatPlayer : PlayerBase {
 	}
 
 	//场地半径
-	public const float ARENA_RANGE = 100f;
+	private float m_fArenaRange = 100f;
 
 	//初始化船
 	protected void InitBoat(string _name, int _soleID, int _skinID, float _dirLerpTime) {
@@ -86,8 +86,8 @@ public class BoatPlayer : PlayerBase {
 			_pos.y = 0;
 		}
 		Vector3 _flat = new Vector3(_pos.x, 0, _pos.z);
-		if(_flat.magnitude > ARENA_RANGE) {
-			_flat = _flat.normalized * ARENA_RANGE;
+		if(_flat.magnitude > m_fArenaRange) {
+			_flat = _flat.normalized * m_fArenaRange;
 			_pos.x = _flat.x;
 			_pos.z = _flat.z;
 		}
@@ -122,9 +122,7 @@ public class BoatPlayer : PlayerBase {
 		}
 		Vector3 _otherPos = _other.transform.position;
 		ShowCrashEff((transform.position + _otherPos) * 0.5f);
-		if(this is Player) {
-			SEHAudioManager.Instance.PlayAudio("Game_Crash", false, true, AudioType.Sound);
-		}
+		PlayCrashAudio();
 		switch(_result) {
 		case CrashResult.Win:
 			SetCollisionDir(_otherPos, 0.3f);
@@ -143,6 +141,11 @@ public class BoatPlayer : PlayerBase {
 			}
 			break;
 		}
+	}
+
+	//播放撞船声音
+	protected virtual void PlayCrashAudio() {
+
 	}
 
 	//泉水：飞上天

@@ -13,8 +13,9 @@ public class CameraMgr : MonoBehaviour {
 	//跟随偏移
 	private static readonly Vector3 m_offset = new Vector3(0, 30, -20);
 	//死亡镜头拉远倍数
-	private const float DEAD_SCALE = 1.5f;
-	private const float FOLLOW_SPEED = 5f;
+	private float m_fDeadScale = 1.5f;
+	//跟随速度
+	private float m_fFollowSpeed = 5f;
 
 	private Camera m_camera;
 	//正在跟随的玩家
@@ -38,13 +39,13 @@ public class CameraMgr : MonoBehaviour {
 		}
 		Vector3 _pos = _player.transform.position;
 		_pos.y = 0;
-		Vector3 _target = _pos + (_player == m_deadPlayer ? m_offset * DEAD_SCALE : m_offset);
+		Vector3 _target = _pos + (_player == m_deadPlayer ? m_offset * m_fDeadScale : m_offset);
 		if(_player != m_followPlayer) {
 			// A new match: jump straight behind the new boat.
 			m_followPlayer = _player;
 			transform.position = _target;
 		} else {
-			transform.position = Vector3.Lerp(transform.position, _target, Time.deltaTime * FOLLOW_SPEED);
+			transform.position = Vector3.Lerp(transform.position, _target, Time.deltaTime * m_fFollowSpeed);
 		}
 		transform.eulerAngles = new Vector3(Mathf.Atan2(m_offset.y, -m_offset.z) * Mathf.Rad2Deg, 0, 0);
 	}

@@ -5,9 +5,6 @@ using UnityEngine;
 /// again when it ends.
 /// </summary>
 public class GameSceneMgr : SingletonNoMono<GameSceneMgr> {
-	//开局水面上的人数
-	private const int WATER_PEOPLE_COUNT = 100;
-
 	//开始游戏
 	public void StartGame(int _aiCount) {
 		GamePanel _gamePanel = UIManage.Instance.GetPanel("GamePanel") as GamePanel;
@@ -22,14 +19,14 @@ public class GameSceneMgr : SingletonNoMono<GameSceneMgr> {
 			_gamePanel.ShowAddPeopleEff();
 		}
 		_gamePanel.StarGame();
-		ItemCreateMgr.Instance.InitWaterPeople(WATER_PEOPLE_COUNT);
+		//开局水面上放100人
+		ItemCreateMgr.Instance.InitWaterPeople(100);
 	}
 
-	//比赛结束回收：船、人物、特效、名牌和图标，以及道具标记
+	//比赛结束回收：船、人物、名牌和图标，以及道具标记
 	public void Recycle() {
 		PlayerCreateMgr.Instance.Recycle();
 		ItemCreateMgr.Instance.Recycle();
-		EffectCreateMgr.Instance.Recycle();
 		(UIManage.Instance.GetPanel("GamePanel") as GamePanel).Recycle();
 		GlobalMgr.Instance.pIsSpeedUp = false;
 		GlobalMgr.Instance.pIsSuper = false;

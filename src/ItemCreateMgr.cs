@@ -7,9 +7,9 @@ using UnityEngine;
 /// </summary>
 public class ItemCreateMgr : SingletonNoMono<ItemCreateMgr> {
 	//同时存在的最大数量
-	private const int MAX_COUNT = 150;
+	private int m_iMaxCount = 150;
 	//水面范围半径
-	private const float WATER_RANGE = 75f;
+	private float m_fWaterRange = 75f;
 
 	private List<ItemPeople> m_lstItemPeople = new List<ItemPeople>();
 	private List<ItemPeople> m_lstPool = new List<ItemPeople>();
@@ -18,7 +18,7 @@ public class ItemCreateMgr : SingletonNoMono<ItemCreateMgr> {
 
 	//创建人物，超出上限返回 null
 	public ItemPeople CreateItemPeople(Vector3 _pos, Vector3 _euler) {
-		if(m_lstItemPeople.Count >= MAX_COUNT) {
+		if(m_lstItemPeople.Count >= m_iMaxCount) {
 			return null;
 		}
 		ItemPeople _itemPeople = null;
@@ -58,27 +58,9 @@ public class ItemCreateMgr : SingletonNoMono<ItemCreateMgr> {
 		}
 	}
 
-	//范围内最近的可拾取的人
-	public ItemPeople GetNearPeople(Vector3 _pos, float _range) {
-		ItemPeople _near = null;
-		float _fMin = _range * _range;
-		for(int i = 0; i < m_lstItemPeople.Count; i++) {
-			if(!m_lstItemPeople[i].IsIdle()) {
-				continue;
-			}
-			Vector3 _offset = m_lstItemPeople[i].transform.position - _pos;
-			_offset.y = 0;
-			if(_offset.sqrMagnitude < _fMin) {
-				_fMin = _offset.sqrMagnitude;
-				_near = m_lstItemPeople[i];
-			}
-		}
-		return _near;
-	}
-
 	private Vector3 RandWaterPos() {
 		float _angle = Random.Range(0f, Mathf.PI * 2);
-		float _radius = WATER_RANGE * Mathf.Sqrt(Random.Range(0f, 1f));
+		float _radius = m_fWaterRange * Mathf.Sqrt(Random.Range(0f, 1f));
 		return new Vector3(Mathf.Sin(_angle) * _radius, 0, Mathf.Cos(_angle) * _radius);
 	}
 

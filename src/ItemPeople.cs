@@ -12,11 +12,9 @@ public class ItemPeople : MonoBehaviour {
 	}
 
 	//飞出的时间、距离、高度
-	private const float BOMB_TIME = 0.6f;
-	private const float BOMB_DISTANCE = 8f;
-	private const float BOMB_HEIGHT = 3f;
-	//落点不超出场地
-	private const float MAX_RANGE = 90f;
+	private float m_fFlyTime = 0.6f;
+	private float m_fFlyDistance = 8f;
+	private float m_fFlyHeight = 3f;
 
 	private BehaviorStatus m_status;
 	private BoxCollider m_boxCollider;
@@ -34,11 +32,8 @@ public class ItemPeople : MonoBehaviour {
 		m_fBombTime = 0;
 		if(m_status == BehaviorStatus.Bomb) {
 			m_startPos = transform.position;
-			m_endPos = m_startPos + transform.rotation * new Vector3(0, 0, BOMB_DISTANCE);
+			m_endPos = m_startPos + transform.rotation * new Vector3(0, 0, m_fFlyDistance);
 			m_endPos.y = 0;
-			if(m_endPos.magnitude > MAX_RANGE) {
-				m_endPos = m_endPos.normalized * MAX_RANGE;
-			}
 		} else {
 			Vector3 _pos = transform.position;
 			_pos.y = 0;
@@ -53,9 +48,9 @@ public class ItemPeople : MonoBehaviour {
 			return;
 		}
 		m_fBombTime += Time.deltaTime;
-		float _k = Mathf.Clamp01(m_fBombTime / BOMB_TIME);
+		float _k = Mathf.Clamp01(m_fBombTime / m_fFlyTime);
 		Vector3 _pos = Vector3.Lerp(m_startPos, m_endPos, _k);
-		_pos.y += BOMB_HEIGHT * 4 * _k * (1 - _k);
+		_pos.y += m_fFlyHeight * 4 * _k * (1 - _k);
 		transform.position = _pos;
 		if(_k >= 1) {
 			SetBehaviorStatus(BehaviorStatus.Idle);

@@ -66,8 +66,14 @@ public class JoystickThumb : MonoBehaviour {
     {
         if (enabled && this.gameObject.activeInHierarchy == true)
         {
-            if (pressed) m_gamePanel.OnMoveStart();
-            else if (m_bIsPressed) m_gamePanel.OnMoveEnd();
+            if (pressed)
+            {
+                m_gamePanel.OnMoveStart();
+            }
+            else if (m_bIsPressed)
+            {
+                m_gamePanel.OnMoveEnd();
+            }
             m_bIsPressed = pressed;
             if (m_bIsPressed)
             {

@@ -11,7 +11,7 @@ public class Player : BoatPlayer {
 	}
 
 	//转向速度（度/秒）
-	private const float TURN_SPEED = 360f;
+	private float m_fTurnSpeed = 360f;
 	//目标方向
 	private Vector3 m_targetDir;
 
@@ -49,7 +49,7 @@ public class Player : BoatPlayer {
 		if(GlobalMgr.Instance.pPause || m_bDead) {
 			return;
 		}
-		TurnTo(m_targetDir, TURN_SPEED);
+		TurnTo(m_targetDir, m_fTurnSpeed);
 		BoatLogic();
 	}
 
@@ -82,7 +82,7 @@ public class Player : BoatPlayer {
 		m_animPeople.SetTrigger("Idle");
 	}
 
-	//复活：浮起、开启碰撞、取消暂停、显示名牌
+	//复活：浮起、开启碰撞、取消暂停
 	public void Resurgence() {
 		bool _bMoving = m_curVelocity.z != 0;
 		Vector3 _pos = transform.position;
@@ -100,10 +100,6 @@ public class Player : BoatPlayer {
 		InitPeopleObj(0);
 		m_animBoat.SetTrigger("Idle");
 		GlobalMgr.Instance.pPause = false;
-		GamePanel _gamePanel = UIManage.Instance.GetPanel("GamePanel") as GamePanel;
-		if(_gamePanel != null) {
-			_gamePanel.ResurgencePlayerNameItem(this);
-		}
 	}
 
 	//沉船：暂停比赛，打开复活界面
@@ -115,5 +111,9 @@ public class Player : BoatPlayer {
 
 	protected override void PlayLevelAudio() {
 		SEHAudioManager.Instance.PlayAudio("Game_LevelUp", false, true, AudioType.Sound);
+	}
+
+	protected override void PlayCrashAudio() {
+		SEHAudioManager.Instance.PlayAudio("Game_Crash", false, true, AudioType.Sound);
 	}
 }

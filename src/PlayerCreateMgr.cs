@@ -6,10 +6,11 @@ using UnityEngine;
 /// holds the live boats and the passenger ranking until GameSceneMgr recycles them.
 /// </summary>
 public class PlayerCreateMgr : SingletonNoMono<PlayerCreateMgr> {
-	private const int SKIN_COUNT = 13;
-	private const int BOAT_COUNT = 10;
+	//皮肤数、船数
+	private int m_iSkinCount = 13;
+	private int m_iBoatCount = 10;
 	//AI离玩家的最小距离
-	private const float AI_SAFE_DISTANCE = 25f;
+	private float m_fAiSafeDistance = 25f;
 
 	//AI名字库
 	private static readonly string[] m_aryAiName = new string[] {
@@ -29,7 +30,7 @@ public class PlayerCreateMgr : SingletonNoMono<PlayerCreateMgr> {
 		get {
 			if(m_lstSkinMaterial == null) {
 				m_lstSkinMaterial = new List<Material>();
-				for(int i = 0; i < SKIN_COUNT; i++) {
+				for(int i = 0; i < m_iSkinCount; i++) {
 					m_lstSkinMaterial.Add(Resources.Load<Material>("Material/Skin" + i));
 				}
 			}
@@ -82,9 +83,9 @@ public class PlayerCreateMgr : SingletonNoMono<PlayerCreateMgr> {
 		m_playerRanking = AddRanking(m_player);
 		for(int i = 0; i < _aiCount; i++) {
 			GetSpawnPos(i + 1, out _pos, out _euler);
-			AIPlayer _ai = CreatePlayerBoat(Random.Range(0, BOAT_COUNT), _pos, _euler).AddComponent<AIPlayer>();
+			AIPlayer _ai = CreatePlayerBoat(Random.Range(0, m_iBoatCount), _pos, _euler).AddComponent<AIPlayer>();
 			_ai.gameObject.name = "AIPlayer" + (i + 1);
-			_ai.InitAI(m_lstSureAiName[i], i + 1, Random.Range(0, SKIN_COUNT));
+			_ai.InitAI(m_lstSureAiName[i], i + 1, Random.Range(0, m_iSkinCount));
 			AddRanking(_ai);
 			m_lstAIPlayer.Add(_ai);
 		}
@@ -131,14 +132,17 @@ public class PlayerCreateMgr : SingletonNoMono<PlayerCreateMgr> {
 		}
 		Vector3 _playerPos = m_player.transform.position;
 		_playerPos.y = 0;
+		// Spawn points, farthest from the player first.
 		List<Vector3> _lstPos = new List<Vector3>();
 		Vector3 _pos, _euler;
 		for(int i = 0; i < GetSpawnCount(); i++) {
 			GetSpawnPos(i, out _pos, out _euler);
-			_lstPos.Add(_pos);
+			int _at = 0;
+			while(_at < _lstPos.Count && (_lstPos[_at] - _playerPos).sqrMagnitude >= (_pos - _playerPos).sqrMagnitude) {
+				_at++;
+			}
+			_lstPos.Insert(_at, _pos);
 		}
-		// Farthest from the player first.
-		_lstPos.Sort((a, b) => (b - _playerPos).sqrMagnitude.CompareTo((a - _playerPos).sqrMagnitude));
 		int _index = 0;
 		for(int i = 0; i < m_lstAIPlayer.Count; i++) {
 			if(m_lstAIPlayer[i].IsDead()) {
@@ -147,7 +151,7 @@ public class PlayerCreateMgr : SingletonNoMono<PlayerCreateMgr> {
 			_pos = _lstPos[_index % _lstPos.Count];
 			_index++;
 			// A point still close to the player is mirrored to the other side of the arena.
-			if((_pos - _playerPos).magnitude < AI_SAFE_DISTANCE) {
+			if((_pos - _playerPos).magnitude < m_fAiSafeDistance) {
 				_pos = new Vector3(-_pos.x, _pos.y, -_pos.z);
 			}
 			_euler = new Vector3(0, Mathf.Atan2(-_pos.x, -_pos.z) * Mathf.Rad2Deg, 0);
@@ -157,7 +161,13 @@ public class PlayerCreateMgr : SingletonNoMono<PlayerCreateMgr> {
 
 	//出生点数据
 	private PlayerPosData GetPosData() {
-		return LoadJson.Instance.pPlayerPosParentData.lstPlayerPosData.Find(_data => _data.levelName == "GameScene");
+		List<PlayerPosData> _lstData = LoadJson.Instance.pPlayerPosParentData.lstPlayerPosData;
+		for(int i = 0; i < _lstData.Count; i++) {
+			if(_lstData[i].levelName == "GameScene") {
+				return _lstData[i];
+			}
+		}
+		return null;
 	}
 
 	private int GetSpawnCount() {

@@ -8,10 +8,6 @@ using UnityEngine;
 /// </summary>
 public class PlayerData : SingletonNoMono<PlayerData>
 {
-    private const int SKIN_COUNT = 13;
-    private const int BOAT_COUNT = 10;
-    private const int DANCE_COUNT = 10;
-
     private List<int> m_lstSkinUnlock;
     private List<int> m_lstBoatUnlock;
     private List<int> m_lstDanceUnlock;
@@ -68,9 +64,10 @@ public class PlayerData : SingletonNoMono<PlayerData>
         pMusic = PlayerPrefs.GetInt("Music", 1);
         pSound = PlayerPrefs.GetInt("Sound", 1);
 
-        m_lstSkinUnlock = LoadUnlock("SkinUnlock", SKIN_COUNT);
-        m_lstBoatUnlock = LoadUnlock("BoatUnlock", BOAT_COUNT);
-        m_lstDanceUnlock = LoadUnlock("DanceUnlock", DANCE_COUNT);
+        //13个皮肤、10艘船、10个舞蹈
+        m_lstSkinUnlock = LoadUnlock("SkinUnlock", 13);
+        m_lstBoatUnlock = LoadUnlock("BoatUnlock", 10);
+        m_lstDanceUnlock = LoadUnlock("DanceUnlock", 10);
 
         // 新的一天恢复每日福利和免费金币次数
         if (PlayerPrefs.GetString("Day", "") != DateTime.Now.ToString("yyyy-MM-dd"))

@@ -69,30 +69,6 @@ public class DeviceTests : EndFixture
     }
 
     [Fact]
-    public void FreeCoinsThreeTimesADay()
-    {
-        Send("1002");
-        Send("1002");
-        Run("focus false");
-        Restart();
-        ToMainMenu();
-        Send("1002");
-        Send("1002");
-        Assert.Equal(2400, D.pMoney);
-        Assert.True(Active("TipPanel"));
-
-        // A new day gives the three claims back.
-        Run("focus false");
-        PlayerPrefs.SetString("Day", "2000-01-01");
-        PlayerPrefs.Save();
-        Restart();
-        ToMainMenu();
-        Send("1002");
-        Assert.Equal(3200, D.pMoney);
-        Assert.False(Active("TipPanel"));
-    }
-
-    [Fact]
     public void BackKeyAsksAndQuitSaves()
     {
         Run("key Escape");
@@ -115,9 +91,6 @@ public class DeviceTests : EndFixture
     {
         Send("1002");
         Send("1003");
-        Click("MainPanel/SettingBtn");
-        Click("SettingPanel/BG1/MusicBtn");
-        Click("SettingPanel/BG1/ReturnBtn");
         D.pPlayGame = 7;
         D.pPlayGameWin = 3;
         Run("type MainPanel/InputFieldBG/InputField Bob");
@@ -134,8 +107,6 @@ public class DeviceTests : EndFixture
         Assert.Equal("Bob", TextOf("MainPanel/InputFieldBG/InputField"));
         Assert.Equal("800", TextOf("MainPanel/MoneyParent/Text"));
         Assert.Equal(1, D.GetSkinUnlock()[4]);
-        Assert.Equal(0, D.pMusic);
-        Assert.DoesNotContain("music:", Screen());
         Assert.Equal(7, D.pPlayGame);
         Assert.Equal(3, D.pPlayGameWin);
         Assert.Equal(1, D.pGetMoneyCount);

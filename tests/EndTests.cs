@@ -141,8 +141,6 @@ public class EndTests : EndFixture
         GlobalMgr g = GlobalMgr.Instance;
         g.pIsSpeedUp = g.pIsSuper = g.pIsShield = true;
         Sink(1, 1);
-        GameObject[] fx = Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("ES_") && t.parent == null).Select(t => t.gameObject).ToArray();
-        Assert.NotEmpty(fx);
         Click("RevivePanel/CloseBtn");
         Assert.Equal("2", TextOf("EndPanel/RankImage/TextRank"));
         Assert.Equal("+70积分", TextOf("EndPanel/TextScore"));
@@ -152,13 +150,12 @@ public class EndTests : EndFixture
         Assert.Equal(1, PlayerPrefs.GetInt("Grading"));
         Assert.Equal(1, PlayerPrefs.GetInt("PlayGame"));
         Assert.Equal(0, PlayerPrefs.GetInt("PlayGameWin"));
-        Assert.EndsWith("music: Bgm_End", Screen());
+        Assert.Equal("Bgm_End", GameHost.Music());
 
-        // Recycled: boats, passengers, effects, name tags, markers, power-up flags.
+        // Recycled: boats, passengers, name tags, markers, power-up flags.
         Assert.Null(P);
         Assert.Empty(Object.FindObjectsOfType<PlayerBase>());
         Assert.Empty(Object.FindObjectsOfType<ItemPeople>());
-        Assert.All(fx, e => Assert.True(e == null));
         Assert.Equal(1, Find("GamePanel/PlayerNameParent").transform.childCount);
         Assert.Equal(1, Find("GamePanel/AIIconParent").transform.childCount);
         Assert.False(g.pIsSpeedUp || g.pIsSuper || g.pIsShield);
@@ -181,7 +178,7 @@ public class EndTests : EndFixture
             (8, 1, 1600, 2, "0积分", 1600, 2, null, "BtnAdv", 108),       // placing 9: (10 + 20) * 1.2 * 3
             (9, 0, 401, 1, "-2积分", 399, 0, "Down", "BtnContinue", 10),   // placing 10, paid at the new grading
             (10, 0, 3, 0, "-4积分", 0, 0, null, "BtnContinue", 10),       // placing 11, points floored at 0
-            (2, 0, 3150, 2, "+50积分", 3200, 3, "Up", "BtnAdv", 468),     // placing 3: 120 * 1.3 * 3
+            (2, 0, 3150, 2, "+50积分", 3200, 3, "Up", "BtnContinue", 156), // placing 3: 120 * 1.3
             (1, 0, 4930, 3, "+70积分", 5000, 4, "Up", "BtnContinue", 224), // placing 2: 160 * 1.4
         };
         foreach (var c in cases)

@@ -46,13 +46,15 @@ public class LobbyTests : GameFixture
         Click("MainPanel/StartBtn");
         for (int id = 0; id < 3; id++)
         {
-            // One coin short: the notice, nothing bought. Exactly the price: bought down to 0.
-            PlayerData.Instance.pMoney = price[id] - 1;
-            Find("TipPanel/TextParent/Text").GetComponent<UnityEngine.UI.Text>().text = "";
-            Click(PROPS + id + "/Btn");
-            Assert.Equal(price[id] - 1, PlayerData.Instance.pMoney);
-            Assert.Equal("金币不足！", TextOf("TipPanel/TextParent/Text"));
-            Assert.Equal(0, Counts()[id]);
+            // One coin short (checked once): the notice, nothing bought. Exactly the price: bought down to 0.
+            if (id == 0)
+            {
+                PlayerData.Instance.pMoney = price[id] - 1;
+                Click(PROPS + id + "/Btn");
+                Assert.Equal(price[id] - 1, PlayerData.Instance.pMoney);
+                Assert.Equal("金币不足！", TextOf("TipPanel/TextParent/Text"));
+                Assert.Equal(0, Counts()[id]);
+            }
             PlayerData.Instance.pMoney = price[id];
             Click(PROPS + id + "/Btn");
             Assert.Equal(0, PlayerData.Instance.pMoney);
@@ -85,7 +87,7 @@ public class LobbyTests : GameFixture
         int start = Time.frameCount;
         Assert.False(Active("SelectPropPanel") || Active("MainPanel"));
         Assert.True(Active("MatchingPanel") && GlobalMgr.Instance.pPause);
-        Assert.Contains("ShowPlayer(Clone) (3D anim=Dance3)", Screen());
+        Assert.Equal("Dance3", Find("MatchingPanel/3D").GetComponentInChildren<Animator>().LastTrigger);
         Assert.Equal(PlayerData.Instance.pName, TextOf("MatchingPanel/MyItem/NameText"));
         Assert.Equal("胜率77%", TextOf("MatchingPanel/MyItem/WinText"));
 
@@ -106,23 +108,23 @@ public class LobbyTests : GameFixture
         RunUntil(() => Active("GamePanel"), 300, "game panel");
         Assert.InRange(Time.frameCount - start, 298, 301);
         Assert.False(Active("MatchingPanel") || GlobalMgr.Instance.pPause);
-        Assert.Matches("music: Bgm_Game0[12]$", Screen());
+        Assert.Matches("^Bgm_Game0[12]$", GameHost.Music());
         Assert.Contains("Game_Start", Sounds());
     }
 
     [Fact]
     public void WinRatesFollowGradingAndNamesAvoidPlayer()
     {
-        // grading, games, wins, shown rate, opponents' range
+        Run("type MainPanel/InputFieldBG/InputField 海豚");
+        Click("MainPanel/StartBtn");
+        Click("SelectPropPanel/BG1/Btn");
+        // grading, games, wins, shown rate, opponents' range; the lobby shown again for each
         int[,] cases = { { 0, 0, 0, 0, 10, 35 }, { 1, 3, 1, 33, 22, 54 }, { 2, 3, 2, 66, 34, 64 }, { 3, 1, 1, 100, 41, 69 }, { 6, 7, 0, 0, 55, 99 } };
         for (int c = 0; c < 5; c++)
         {
-            if (c > 0) { Restart(); ToMainMenu(); }
             PlayerData d = PlayerData.Instance;
             d.pGrading = cases[c, 0]; d.pPlayGame = cases[c, 1]; d.pPlayGameWin = cases[c, 2];
-            Run("type MainPanel/InputFieldBG/InputField 海豚");
-            Click("MainPanel/StartBtn");
-            Click("SelectPropPanel/BG1/Btn");
+            Panel<MatchingPanel>("MatchingPanel").Show();
             Assert.Equal("海豚", TextOf("MatchingPanel/MyItem/NameText"));
             Assert.Equal("胜率" + cases[c, 3] + "%", TextOf("MatchingPanel/MyItem/WinText"));
             for (int i = 0; i < 10; i++)

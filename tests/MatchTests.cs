@@ -145,13 +145,13 @@ public class MatchTests : GameFixture
     }
 
     [Fact]
-    public void AiChasesPassengersAndTurnsAtRoadPoints()
+    public void AiPicksUpWhatItPassesAndTurnsAtRoadPoints()
     {
         StartMatch();
         Clear();
         Ai(0).ResetPos(HERE + new Vector3(20, 0, 0), Vector3.zero);
-        ItemCreateMgr.Instance.CreateItemPeople(HERE + new Vector3(30, 0, 8), Vector3.zero);
-        RunUntil(() => Ai(0).GetPeopleCount() == 3, 180, "AI pick-up");
+        ItemCreateMgr.Instance.CreateItemPeople(HERE + new Vector3(20, 0, 8), Vector3.zero);
+        RunUntil(() => Ai(0).GetPeopleCount() == 3, 90, "AI pick-up");
 
         // Road point (40,0,40), a roll of 0 with this seed: off to its left neighbour (-40,0,40).
         Ai(1).ResetPos(new Vector3(40, 0, 30), Vector3.zero);

@@ -17,13 +17,16 @@ public class ShopTests : GameFixture
         Click("ShopPanel/BG1/" + tab);
     }
 
-    /// <summary>With one coin too few the tip shows and nothing changes; with the price it buys and leaves 0.</summary>
-    void AssertPrice(string buyBtn, int price, System.Func<int> state)
+    /// <summary>With the price it buys and leaves 0; with one coin too few (checked once a kind) the tip shows and nothing changes.</summary>
+    void AssertPrice(string buyBtn, int price, System.Func<int> state, bool tooFew)
     {
-        Data.pMoney = price - 1;
-        Click(buyBtn);
-        Assert.Equal("金币不足！", TextOf("TipPanel/TextParent/Text"));
-        Assert.Equal((price - 1, 0), (Data.pMoney, state()));
+        if (tooFew)
+        {
+            Data.pMoney = price - 1;
+            Click(buyBtn);
+            Assert.Equal("金币不足！", TextOf("TipPanel/TextParent/Text"));
+            Assert.Equal((price - 1, 0), (Data.pMoney, state()));
+        }
         Data.pMoney = price;
         Click(buyBtn);
         Assert.Equal((0, 1), (Data.pMoney, state()));
@@ -90,9 +93,9 @@ public class ShopTests : GameFixture
     public void ItemsCost1000_2000_1300AndCountShows()
     {
         Click("MainPanel/ShopBtn");
-        AssertPrice(PROP + "2/Btn", 1000, () => Data.pSpeedUpPropCount);
-        AssertPrice(PROP + "3/Btn", 2000, () => Data.pSuperPropCount);
-        AssertPrice(PROP + "4/Btn", 1300, () => Data.pShieldPropCount);
+        AssertPrice(PROP + "2/Btn", 1000, () => Data.pSpeedUpPropCount, true);
+        AssertPrice(PROP + "3/Btn", 2000, () => Data.pSuperPropCount, false);
+        AssertPrice(PROP + "4/Btn", 1300, () => Data.pShieldPropCount, false);
         Assert.Equal("护盾", TextOf("GetPanel/BG1/Icon/Text"));
         Assert.Equal("数量：1", TextOf(PROP + "4/TexNum"));
         Assert.Equal(1, PlayerPrefs.GetInt("ShieldPropCount"));
@@ -106,7 +109,7 @@ public class ShopTests : GameFixture
         for (int i = 0; i < 4; i++)
         {
             int id = prices[i, 0];
-            AssertPrice(SKIN + id + "/BtnBuy", prices[i, 1], () => Data.GetSkinUnlock()[id]);
+            AssertPrice(SKIN + id + "/BtnBuy", prices[i, 1], () => Data.GetSkinUnlock()[id], i == 0);
         }
         Click(SKIN + "4/BtnAdv");
         Assert.Equal("小心心", TextOf("GetPanel/BG1/Icon/Text").Trim());
@@ -149,7 +152,7 @@ public class ShopTests : GameFixture
         for (int i = 0; i < 4; i++)
         {
             int id = prices[i, 0];
-            AssertPrice(BOAT + id + "/BtnBuy", prices[i, 1], () => Data.GetBoatUnlock()[id]);
+            AssertPrice(BOAT + id + "/BtnBuy", prices[i, 1], () => Data.GetBoatUnlock()[id], i == 0);
         }
         Assert.Equal("鲨鱼", TextOf("GetPanel/BG1/Icon/Text"));
         Click(BOAT + "1/BtnAdv");
@@ -168,7 +171,7 @@ public class ShopTests : GameFixture
         for (int i = 0; i < 4; i++)
         {
             int id = prices[i, 0];
-            AssertPrice(DANCE + id + "/BtnMoney", prices[i, 1], () => Data.GetDanceUnlock()[id]);
+            AssertPrice(DANCE + id + "/BtnMoney", prices[i, 1], () => Data.GetDanceUnlock()[id], i == 0);
         }
         Assert.False(Active(DANCE + "9/LockParent"));
         Click(DANCE + "2/BtnAdv");

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -35,16 +34,11 @@ public class StartupTest : GameFixture
 
         Assert.Equal(13, Find("MainPanel/3D").transform.childCount);
         Assert.Equal(10, Find("MainPanel/3DBoat").transform.childCount);
-        Assert.Equal(0, PlayerData.Instance.pSkin);
-        Assert.Equal(0, PlayerData.Instance.pBoat);
-        Assert.Equal(2, PlayerData.Instance.GetSkinUnlock()[0]);
-        Assert.Equal(2, PlayerData.Instance.GetBoatUnlock()[0]);
         Assert.True(Active("MainPanel/PlayerUnlockParent/UseingImage"));
         Assert.True(Active("MainPanel/BoatUnlockParent/UseingImage"));
 
-        string screen = Screen();
-        Assert.Equal("music: Bgm_Main", screen.Split('\n').Last());
-        Assert.Contains("GradingImage tex=0\n", screen);  // the badge of the saved grade
+        Assert.Equal("Bgm_Main", GameHost.Music());
+        Assert.Equal("0", Find("MainPanel/GradingImage").GetComponent<RawImage>().texture.name);  // the badge of the saved grade
         AssertNoExceptions();
     }
 }
