@@ -24,14 +24,9 @@ public class PointerEventData : BaseEventData
 {
     public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     public Vector2 position;
-    public GameObject pointerPress;
-    public RaycastResult pointerCurrentRaycast;
 }
 
-public struct RaycastResult
-{
-    public GameObject gameObject;
-}
+public struct RaycastResult { }
 
 public interface IEventSystemHandler { }
 public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }

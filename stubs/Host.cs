@@ -17,8 +17,6 @@ public static class EngineHost
     public static int ExceptionCount;
     // Set by Application.Quit.
     public static bool QuitRequested;
-    // Frames a LoadSceneAsync takes, and a Resources.LoadAsync.
-    public static int SceneLoadFrames = 30, ResourceLoadFrames = 2;
 
     // A fresh engine: no objects, scenes, loads, coroutines, input, time, caches or logs.
     public static void Reset()
@@ -37,7 +35,6 @@ public static class EngineHost
         Engine.s_mousePos = Vector3.zero;
         Engine.s_iFrame = 0;
         Engine.s_dTime = 0;
-        Time.timeScale = 1;
         Resources.s_cache.Clear();
         PlayerPrefs.s_dic = null;
         SceneManagement.SceneManager.ResetState();
@@ -69,14 +66,8 @@ public static class EngineHost
     public static void Click(GameObject go)
     {
         if (Object.IsNull(go)) throw new ArgumentNullException(nameof(go));
-        Camera cam = go.GetComponentInParent<Canvas>(true)?.worldCamera;
-        PointerEventData data = new(EventSystem.current)
-        {
-            position = cam != null ? (Vector2)cam.WorldToScreenPoint(go.transform.position) : (Vector2)go.transform.position,
-            pointerCurrentRaycast = new RaycastResult { gameObject = go },
-        };
+        PointerEventData data = new(EventSystem.current);
         GameObject press = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
-        data.pointerPress = press;
         if (press == null) return;
         ExecuteEvents.Execute(press, data, ExecuteEvents.pointerUpHandler);
         if (ExecuteEvents.GetEventHandler<IPointerClickHandler>(go) == press) ExecuteEvents.Execute(press, data, ExecuteEvents.pointerClickHandler);
@@ -116,7 +107,7 @@ internal static class Engine
         foreach (AsyncOperation op in s_lstOps.ToArray())
         {
             if (op.m_iFramesLeft > 0) op.m_iFramesLeft--;
-            if (op.m_iFramesLeft > 0 || !op.allowSceneActivation) continue;
+            if (op.m_iFramesLeft > 0) continue;
             s_lstOps.Remove(op);
             try { op.Finish(); } catch (Exception e) { Debug.LogException(e); }
         }
@@ -150,7 +141,7 @@ internal static class Engine
         s_keysNow.Clear();
         s_touchNow = null;
         s_iFrame++;
-        s_dTime += FRAME * Time.timeScale;
+        s_dTime += FRAME;
     }
 
     private static bool Runnable(MonoBehaviour mb) => !mb.m_bDestroyed && mb.m_bAwoken && mb.enabled && mb.m_go.activeInHierarchy;

@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine physics): world-axis boxes, rays, and trigger enter/exit.
+// Stand-in for Unity (UnityEngine physics): world-axis boxes, rays, and trigger enter.
 using System;
 using System.Collections.Generic;
 
@@ -21,14 +21,11 @@ public class BoxCollider : Collider
     public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(size, Abs(transform.lossyScale)));
 }
 
-public enum CollisionFlags { None = 0, Below = 4 }
-
 // A box 2*radius x height x 2*radius around center. Move moves the transform, without collisions.
 public class CharacterController : Collider
 {
     public float radius = 0.5f, height = 2f;
     public Vector3 center;
-    [NonSerialized] private bool m_bGrounded;
     public override Bounds bounds
     {
         get
@@ -38,18 +35,14 @@ public class CharacterController : Collider
             return new Bounds(transform.TransformPoint(center), new Vector3(r * 2, Math.Max(height * s.y, r * 2), r * 2));
         }
     }
-    public CollisionFlags Move(Vector3 motion)
+    public void Move(Vector3 motion)
     {
         if (!Live)
         {
             Debug.LogError("CharacterController.Move called on inactive controller");
-            return CollisionFlags.None;
+            return;
         }
         transform.position += motion;
-        Bounds b = bounds;
-        m_bGrounded = motion.y <= 0 && Array.Exists(Physics.RaycastAll(b.center - new Vector3(0, b.extents.y - 0.05f, 0), Vector3.down, 0.15f),
-            h => !h.collider.isTrigger && h.collider.m_go != m_go);
-        return m_bGrounded ? CollisionFlags.Below : CollisionFlags.None;
     }
 }
 
@@ -111,7 +104,7 @@ public static class Physics
         Cast(new Ray(origin, direction), maxDistance, layerMask);
 
     // A trigger and the CharacterController of another object: OnTriggerEnter on both objects once
-    // when they begin to overlap, OnTriggerExit when they part (while both are still live).
+    // when they begin to overlap.
     internal static void StepTriggers()
     {
         List<Collider> triggers = Engine.s_lstColliders.FindAll(c => c.Live && c.isTrigger && !(c is CharacterController));
@@ -124,8 +117,6 @@ public static class Physics
         Engine.s_setOverlaps = now;
         foreach ((Collider t, Collider m) in now)
             if (!before.Contains((t, m))) { Send(t, "OnTriggerEnter", m); Send(m, "OnTriggerEnter", t); }
-        foreach ((Collider t, Collider m) in before)
-            if (!now.Contains((t, m)) && t.Live && m.Live) { Send(t, "OnTriggerExit", m); Send(m, "OnTriggerExit", t); }
     }
 
     private static void Send(Collider to, string msg, Collider other)

@@ -12,7 +12,7 @@ namespace UnityEngine;
 
 public class ResourceRequest : AsyncOperation
 {
-    internal ResourceRequest(Object asset) : base(EngineHost.ResourceLoadFrames, null) { this.asset = asset; }
+    internal ResourceRequest(Object asset) : base(2, null) { this.asset = asset; }  // done 2 frames later
     public Object asset { get; }
 }
 
@@ -61,7 +61,7 @@ public static class Resources
         return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Where(f => s_exts.Contains(Path.GetExtension(f)))
             .OrderBy(f => f, StringComparer.Ordinal).Select(f => Fit(LoadFile(f), typeof(T))).OfType<T>().ToArray();
     }
-    // Loaded at once; isDone turns true EngineHost.ResourceLoadFrames frames later.
+    // Loaded at once; isDone turns true 2 frames later.
     public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path));
 }
 
@@ -69,7 +69,7 @@ public static class Resources
 /// A view: one object a line, two spaces of indentation per depth, then tokens (whitespace outside (), [] and
 /// quotes separates them): components "Name" or "Name(field=value, ...)", flags "!inactive", "tag=X",
 /// "layer=N|Name", "pos=(x,y,z)", "scale=(x,y,z)". Values: numbers, true/false, words or "text", (x,y[,z]),
-/// paths from the root ("." is the root) for references, [a, b] for lists, null.
+/// paths from the root ("." is the root) for references, [a, b] for lists.
 /// </summary>
 internal static class Prefab
 {
@@ -83,7 +83,7 @@ internal static class Prefab
         for (int n = 0; n < lines.Length; n++)
         {
             string line = lines[n].TrimEnd(), where = assetName + ".prefab line " + (n + 1) + ": ";
-            if (line.Trim().Length == 0 || line.Trim().StartsWith("#")) continue;
+            if (line.Trim().Length == 0) continue;
             int depth = (line.Length - line.TrimStart(' ').Length) / 2;
             if (depth > stack.Count || (depth == 0) != (stack.Count == 0)) throw new FormatException(where + "bad indentation");
             List<string> toks = Split(line.Trim(), ' ');
@@ -139,7 +139,7 @@ internal static class Prefab
         for (int i = 0; i <= s.Length; i++)
         {
             char c = i < s.Length ? s[i] : sep;
-            if (quoted) { if (c == '\\') i++; else if (c == '"') quoted = false; continue; }
+            if (quoted) { if (c == '"') quoted = false; continue; }
             if (c == '"') quoted = true;
             else if (c == '(' || c == '[') depth++;
             else if (c == ')' || c == ']') depth--;
@@ -155,7 +155,7 @@ internal static class Prefab
     }
 
     private static string Unquote(string s) =>
-        s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2).Replace("\\n", "\n").Replace("\\\"", "\"").Replace("\\\\", "\\") : s;
+        s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2) : s;
 
     // A component type by simple name; the game's own win over the engine's.
     private static Type FindType(string name)
@@ -185,16 +185,15 @@ internal static class Prefab
 
     private static object Convert(string v, Type type, GameObject root, string where)
     {
-        if (v == "null" && !type.IsValueType) return null;
         if (type == typeof(string)) return Unquote(v);
         if (type.IsEnum) return Enum.Parse(type, Unquote(v), true);
         if (type == typeof(bool)) return bool.Parse(v);
         if (type.IsPrimitive) return System.Convert.ChangeType(double.Parse(v, CultureInfo.InvariantCulture), type, CultureInfo.InvariantCulture);
-        if (type == typeof(Vector3) || type == typeof(Vector2) || type == typeof(Color))
+        if (type == typeof(Vector3) || type == typeof(Vector2))
         {
             if (!v.StartsWith("(") || !v.EndsWith(")")) throw new FormatException(where + "expected (x,y,...), got " + v);
             float[] f = Split(v.Substring(1, v.Length - 2), ',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).Concat(new float[4]).ToArray();
-            return type == typeof(Vector3) ? new Vector3(f[0], f[1], f[2]) : type == typeof(Vector2) ? new Vector2(f[0], f[1]) : new Color(f[0], f[1], f[2], v.Count(ch => ch == ',') >= 3 ? f[3] : 1f);
+            return type == typeof(Vector3) ? new Vector3(f[0], f[1], f[2]) : new Vector2(f[0], f[1]);
         }
         if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
         {

@@ -13,7 +13,7 @@ public struct Scene
 }
 
 // A load replaces the scene at a later frame: every root but the DontDestroyOnLoad ones is
-// destroyed, then sceneLoaded is raised. LoadScene takes one frame, LoadSceneAsync EngineHost.SceneLoadFrames.
+// destroyed, then sceneLoaded is raised. LoadScene takes one frame, LoadSceneAsync 30 frames.
 public static class SceneManager
 {
     private static Scene s_active;
@@ -21,7 +21,7 @@ public static class SceneManager
     internal static void ResetState() { sceneLoaded = null; s_active = default; }
 
     public static void LoadScene(string sceneName) => new AsyncOperation(0, () => Load(sceneName));
-    public static AsyncOperation LoadSceneAsync(string sceneName) => new AsyncOperation(EngineHost.SceneLoadFrames, () => Load(sceneName));
+    public static AsyncOperation LoadSceneAsync(string sceneName) => new AsyncOperation(30, () => Load(sceneName));  // 30 frames
 
     private static void Load(string sceneName)
     {

@@ -7,11 +7,10 @@ using System.Text.Json;
 
 namespace UnityEngine;
 
-// Each frame is 1/60 s (times timeScale).
+// Each frame is 1/60 s.
 public static class Time
 {
-    public static float timeScale = 1f;
-    public static float deltaTime => (float)(Engine.FRAME * timeScale);
+    public static float deltaTime => (float)Engine.FRAME;
     public static int frameCount => Engine.s_iFrame;
 }
 
@@ -68,7 +67,7 @@ public struct Touch
     public TouchPhase phase;
 }
 
-public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32 }
+public enum KeyCode { Escape = 27 }
 
 // What EngineHost.PressKey/SetTouch queued for this frame; the touch also sets mousePosition.
 public static class Input
@@ -138,7 +137,6 @@ public class AsyncOperation : YieldInstruction
 {
     internal int m_iFramesLeft;
     private readonly Action m_onDone;
-    public bool allowSceneActivation { get; } = true;
     public bool isDone { get; private set; }
     internal AsyncOperation(int frames, Action onDone)
     {
