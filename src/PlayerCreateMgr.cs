@@ -133,10 +133,11 @@ public class PlayerCreateMgr : SingletonNoMono<PlayerCreateMgr> {
 		Vector3 _playerPos = m_player.transform.position;
 		_playerPos.y = 0;
 		// Spawn points, farthest from the player first.
+		List<Vector3> _lstSpawn = GetPosData().GetPos();
 		List<Vector3> _lstPos = new List<Vector3>();
 		Vector3 _pos, _euler;
-		for(int i = 0; i < GetSpawnCount(); i++) {
-			GetSpawnPos(i, out _pos, out _euler);
+		for(int i = 0; i < _lstSpawn.Count; i++) {
+			_pos = _lstSpawn[i];
 			int _at = 0;
 			while(_at < _lstPos.Count && (_lstPos[_at] - _playerPos).sqrMagnitude >= (_pos - _playerPos).sqrMagnitude) {
 				_at++;
@@ -168,10 +169,6 @@ public class PlayerCreateMgr : SingletonNoMono<PlayerCreateMgr> {
 			}
 		}
 		return null;
-	}
-
-	private int GetSpawnCount() {
-		return GetPosData().GetPos().Count;
 	}
 
 	//第 _index 个出生点
