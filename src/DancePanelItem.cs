@@ -97,6 +97,7 @@ public class DancePanelItem : MonoBehaviour
                     else if(PlayerData.Instance.GetDanceUnlock()[id] == 2)  // 使用着这个皮肤，改为未解锁，设置为默认舞蹈
                     {
                         PlayerData.Instance.pDance = 1;
+                        PlayerData.Instance.SetDanceUnlock(0, 2);
                         PlayerData.Instance.SetDanceUnlock(id, 0);
                         PlayerData.Instance.Save();
                     }
@@ -185,6 +186,7 @@ public class DancePanelItem : MonoBehaviour
             }
             PlayerData.Instance.SetDanceUnlock(id, 2);
             PlayerData.Instance.pDance = id + 1;
+            PlayerData.Instance.Save();
         }
     }
 

@@ -131,9 +131,9 @@ public class GamePanel : UIBase
         {
             m_fGameTime -= Time.deltaTime;
         }
-        // Setting pPause here stops the countdown, so the end sequence starts only once unless
-        // something else clears pPause.
-        if(m_fGameTime <= 0)
+        // The end starts only while unpaused; setting pPause here stops the countdown and keeps
+        // the end from starting again on the next frames.
+        if(m_fGameTime <= 0 && !GlobalMgr.Instance.pPause)
         {
             GlobalMgr.Instance.pPause = true;
             StartCoroutine(DelayEnd());

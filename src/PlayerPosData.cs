@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class PlayerPosParentData
@@ -21,7 +22,7 @@ public class PlayerPosData
     {
         // Stored as "x|y|z", e.g. (1, 2.5, 0) becomes "1|2.5|0"; GetPos splits on the same
         // separator.
-        string str = _pos.x + "|" + _pos.y + "|" + _pos.z;
+        string str = _pos.x.ToString(CultureInfo.InvariantCulture) + "|" + _pos.y.ToString(CultureInfo.InvariantCulture) + "|" + _pos.z.ToString(CultureInfo.InvariantCulture);
         this.lstPos.Add(str);
     }
 
@@ -38,7 +39,7 @@ public class PlayerPosData
 
                 string[] arr = str.Split('|');
 
-                this.m_lstPos.Add(new Vector3(float.Parse(arr[0]), float.Parse(arr[1]), float.Parse(arr[2])));
+                this.m_lstPos.Add(new Vector3(float.Parse(arr[0], CultureInfo.InvariantCulture), float.Parse(arr[1], CultureInfo.InvariantCulture), float.Parse(arr[2], CultureInfo.InvariantCulture)));
             }
         }
         return this.m_lstPos;
@@ -46,7 +47,7 @@ public class PlayerPosData
 
     public void SetAngle(Vector3 _pos)
     {
-        string str = _pos.x + "|" + _pos.y + "|" + _pos.z;
+        string str = _pos.x.ToString(CultureInfo.InvariantCulture) + "|" + _pos.y.ToString(CultureInfo.InvariantCulture) + "|" + _pos.z.ToString(CultureInfo.InvariantCulture);
         this.lstAngle.Add(str);
     }
 
@@ -62,7 +63,7 @@ public class PlayerPosData
 
                 string[] arr = str.Split('|');
 
-                this.m_lstAngle.Add(new Vector3(float.Parse(arr[0]), float.Parse(arr[1]), float.Parse(arr[2])));
+                this.m_lstAngle.Add(new Vector3(float.Parse(arr[0], CultureInfo.InvariantCulture), float.Parse(arr[1], CultureInfo.InvariantCulture), float.Parse(arr[2], CultureInfo.InvariantCulture)));
             }
         }
         return this.m_lstAngle;

@@ -54,10 +54,10 @@ public class ShopPropItem : MonoBehaviour {
                     if (PlayerData.Instance.pGetMoneyCount < 3)
                     {
                         PlayerData.Instance.pMoney += 800;
+                        PlayerData.Instance.pGetMoneyCount++;
                         PlayerData.Instance.Save();
                         SEHAudioManager.Instance.PlayAudio("PayCoin", false, true, AudioType.Sound);
                         ((GetPanel)UIManage.Instance.GetPanel("GetPanel")).ShowMoney(800);
-                        PlayerData.Instance.pGetMoneyCount++;
                     }
                     else
                     {

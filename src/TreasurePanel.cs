@@ -41,8 +41,8 @@ public class TreasurePanel : UIBase {
     public override void Show()
     {
         base.Show();
-        // The pool is appended to and never cleared, so repeated Shows leave earlier leftovers in
-        // it.
+        // The pool is refilled on each Show, so earlier leftovers do not stay in it.
+        m_lstRandPropID.Clear();
         for(int i = 0; i < m_iAryPropID.Length; i++)
         {
             m_lstRandPropID.Add(m_iAryPropID[i]);

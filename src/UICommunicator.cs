@@ -37,16 +37,16 @@ public class UICommunicator : MonoBehaviour {
             case "1002":
                 {
                     // Coin reward is limited to three claims, 800 coins each; the claim count is
-                    // raised after saving, so the save does not include it.
+                    // saved with the coins.
                     if (PlayerData.Instance.pGetMoneyCount < 3)
                     {
                         PlayerData.Instance.pMoney += 800;  
+                        PlayerData.Instance.pGetMoneyCount++;
                         //存储
                         PlayerData.Instance.Save();
                         SEHAudioManager.Instance.PlayAudio("PayCoin", false, true, AudioType.Sound);
                         GetPanel gp = (GetPanel)UIManage.Instance.GetPanel("GetPanel");
                         gp.ShowMoney(800);
-                        PlayerData.Instance.pGetMoneyCount++;
 
                     }
                     else

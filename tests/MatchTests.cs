@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -64,7 +65,11 @@ public class MatchTests : GameFixture
     {
         PlayerData.Instance.pSkin = 3;
         PlayerData.Instance.pBoat = 4;
+        // Spawn points read the same where the decimal separator is a comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         StartMatch();
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal(PlayerData.Instance.pName, P.GetPlayerName());
         Assert.Equal(3, P.GetSkinID());
         Assert.NotNull(P.transform.Find("Boat/Boat4(Clone)"));
