@@ -79,9 +79,9 @@ public class DancePanel : UIBase
         SEHAudioManager.Instance.StopBackground();
         SEHAudioManager.Instance.PlayAudio("Bgm_Dance", true, true, AudioType.BgMusic);
 
-        if (SingletonNoMono<SystemCaller>.Instance.IsAdvTableScreen() == 1)
+        if (SystemCaller.Instance.IsAdvTableScreen() == 1)
         {
-            SingletonNoMono<SystemCaller>.Instance.ShowAdvTableScreen("1001");
+            SystemCaller.Instance.ShowAdvTableScreen("1001");
         }
     }
 

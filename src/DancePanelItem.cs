@@ -158,9 +158,9 @@ public class DancePanelItem : MonoBehaviour
         {
             // When the ad callback is enabled, the unlock happens somewhere else after the ad;
             // otherwise it is granted straight away.
-            if(SingletonNoMono<SystemCaller>.Instance.IsAdvCallBack() == 1)
+            if(SystemCaller.Instance.IsAdvCallBack() == 1)
             {
-                SingletonNoMono<SystemCaller>.Instance.ShowAdvCallBack("1005");
+                SystemCaller.Instance.ShowAdvCallBack("1005");
             }
             else
             {

@@ -57,11 +57,11 @@ public class EndPanel : UIBase
         int rank = PlayerCreateMgr.Instance.GetRank();
         if(rank == 1)
         {
-            SingletonNoMono<SystemCaller>.Instance.OnEvent("结算第一名次数", "EndFirst", "EndFirst");
+            SystemCaller.Instance.OnEvent("结算第一名次数", "EndFirst", "EndFirst");
         }
         else if(rank >= 5)
         {
-            SingletonNoMono<SystemCaller>.Instance.OnEvent("结算第五名以及以下次数", "EndFive", "EndFive");
+            SystemCaller.Instance.OnEvent("结算第五名以及以下次数", "EndFive", "EndFive");
         }
 
         m_rankText.text = rank.ToString();
@@ -123,9 +123,9 @@ public class EndPanel : UIBase
         SEHAudioManager.Instance.StopBackground();
         SEHAudioManager.Instance.PlayAudio("Bgm_End", true, true, AudioType.BgMusic);
         
-        if (SingletonNoMono<SystemCaller>.Instance.IsAdvTableScreen() == 1)
+        if (SystemCaller.Instance.IsAdvTableScreen() == 1)
         {
-            SingletonNoMono<SystemCaller>.Instance.ShowAdvTableScreen("1004");
+            SystemCaller.Instance.ShowAdvTableScreen("1004");
         }
     }
 
@@ -187,20 +187,20 @@ public class EndPanel : UIBase
 
             ReturnGame();
 
-            SingletonNoMono<SystemCaller>.Instance.OnEvent("结算-“直接领取”按钮点击", "End_CloseClick", "End_CloseClick");
+            SystemCaller.Instance.OnEvent("结算-“直接领取”按钮点击", "End_CloseClick", "End_CloseClick");
         }
         else if(m_btnAdv.gameObject == _obj)
         {
-            if(SingletonNoMono<SystemCaller>.Instance.IsAdvCallBack() == 1)
+            if(SystemCaller.Instance.IsAdvCallBack() == 1)
             {
-                SingletonNoMono<SystemCaller>.Instance.ShowAdvCallBack("1006");
+                SystemCaller.Instance.ShowAdvCallBack("1006");
             }
             else
             {
                 AdvCallBack();
             }
 
-            SingletonNoMono<SystemCaller>.Instance.OnEvent("结算-广告按钮点击", "End_AdsClick", "End_AdsClick");
+            SystemCaller.Instance.OnEvent("结算-广告按钮点击", "End_AdsClick", "End_AdsClick");
         }
     }
 

@@ -85,9 +85,9 @@ public class GradingPanel : UIBase {
         base.Show();
 
         // 跟踪
-        if (SingletonNoMono<SystemCaller>.Instance.IsAdvTableScreen() == 1)
+        if (SystemCaller.Instance.IsAdvTableScreen() == 1)
         {
-            SingletonNoMono<SystemCaller>.Instance.ShowAdvTableScreen("1003");
+            SystemCaller.Instance.ShowAdvTableScreen("1003");
         }
     }
 

@@ -51,7 +51,7 @@ public class GradingTipPanel : UIBase
         m_upObj.SetActive(true);
 
         // 跟踪
-        SingletonNoMono<SystemCaller>.Instance.OnEvent("段位升级次数", "UpGrading", "UpGrading");
+        SystemCaller.Instance.OnEvent("段位升级次数", "UpGrading", "UpGrading");
 
     }
 
@@ -64,7 +64,7 @@ public class GradingTipPanel : UIBase
         m_downObj.SetActive(true);
 
         // 跟踪
-        SingletonNoMono<SystemCaller>.Instance.OnEvent("段位降级次数", "DownGrading", "DownGrading");
+        SystemCaller.Instance.OnEvent("段位降级次数", "DownGrading", "DownGrading");
     }
     public override void Hide()
     {

@@ -60,9 +60,9 @@ public class RevivePanel : UIBase
         {
             // A result of 1 means the ad is played first and AdvCallBack is expected to be invoked
             // once it finishes; otherwise the revive is granted at once.
-            if (SingletonNoMono<SystemCaller>.Instance.IsAdvCallBack() == 1)
+            if (SystemCaller.Instance.IsAdvCallBack() == 1)
                 // 调用Android广告
-                SingletonNoMono<SystemCaller>.Instance.ShowAdvCallBack("1001");
+                SystemCaller.Instance.ShowAdvCallBack("1001");
             else
                 AdvCallBack();
 
@@ -76,7 +76,7 @@ public class RevivePanel : UIBase
             // stay in step.
             GlobalMgr.Instance.pPause = false;
 
-            SingletonNoMono<SystemCaller>.Instance.OnEvent("死亡复活-“放弃”按钮点击", "Revive_CloseClick", "Revive_CloseClick");
+            SystemCaller.Instance.OnEvent("死亡复活-“放弃”按钮点击", "Revive_CloseClick", "Revive_CloseClick");
         }
     }
 
@@ -91,7 +91,7 @@ public class RevivePanel : UIBase
         PlayerCreateMgr.Instance.pPlayer.Resurgence();
         PlayerCreateMgr.Instance.ResetAiPos();
 
-        SingletonNoMono<SystemCaller>.Instance.OnEvent("死亡复活-广告按钮点击", "Revive_AdsClick", "Revive_AdsClick");
+        SystemCaller.Instance.OnEvent("死亡复活-广告按钮点击", "Revive_AdsClick", "Revive_AdsClick");
     }
 
     void Update()

@@ -95,21 +95,21 @@ public class SelectPropItem : MonoBehaviour
                     PlayerData.Instance.pSpeedUpPropCount--;
                     PlayerData.Instance.Save();
 
-                    SingletonNoMono<SystemCaller>.Instance.OnEvent("加速道具使用次数", "useSpeedUp", "useSpeedUp");
+                    SystemCaller.Instance.OnEvent("加速道具使用次数", "useSpeedUp", "useSpeedUp");
                     break;
                 case 1:
                     GlobalMgr.Instance.pIsSuper = true;
                     PlayerData.Instance.pSuperPropCount--;
                     PlayerData.Instance.Save();
 
-                    SingletonNoMono<SystemCaller>.Instance.OnEvent("无敌伞使用次数", "uesSuper", "uesSuper");
+                    SystemCaller.Instance.OnEvent("无敌伞使用次数", "uesSuper", "uesSuper");
                     break;
                 case 2:
                     GlobalMgr.Instance.pIsShield = true;
                     PlayerData.Instance.pShieldPropCount--;
                     PlayerData.Instance.Save();
 
-                    SingletonNoMono<SystemCaller>.Instance.OnEvent("护盾道具使用次数", "uesShield", "uesShield");
+                    SystemCaller.Instance.OnEvent("护盾道具使用次数", "uesShield", "uesShield");
                     break;
             }
         }

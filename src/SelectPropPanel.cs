@@ -27,7 +27,7 @@ public class SelectPropPanel : UIBase
             UIManage.Instance.GetPanel("MainPanel").Hide();
             UIManage.Instance.GetPanel("MatchingPanel").Show();
 
-            SingletonNoMono<SystemCaller>.Instance.OnEvent("进入游戏", "InGame", "InGame");
+            SystemCaller.Instance.OnEvent("进入游戏", "InGame", "InGame");
         }
         else if (m_btnReturn.gameObject == _obj)
         {

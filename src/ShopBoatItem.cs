@@ -146,9 +146,9 @@ public class ShopBoatItem : MonoBehaviour
         if (m_btnAdv != null && m_btnAdv.gameObject == _obj)
         {
             // 广告解锁
-            if (SingletonNoMono<SystemCaller>.Instance.IsAdvCallBack() == 1)
+            if (SystemCaller.Instance.IsAdvCallBack() == 1)
                 // 调用Android广告
-                SingletonNoMono<SystemCaller>.Instance.ShowAdvCallBack("1004");
+                SystemCaller.Instance.ShowAdvCallBack("1004");
             else
             {
                 PlayerData.Instance.SetBoatUnlock(id, 1);
@@ -156,7 +156,7 @@ public class ShopBoatItem : MonoBehaviour
                 (UIManage.Instance.GetPanel("GetPanel") as GetPanel).ShowBoat(id);
             }
 
-            SingletonNoMono<SystemCaller>.Instance.OnEvent("船广告-“解锁”按钮点击", "Boat_AdsClick", "Boat_AdsClick");
+            SystemCaller.Instance.OnEvent("船广告-“解锁”按钮点击", "Boat_AdsClick", "Boat_AdsClick");
         }
         if (m_btnUse.gameObject == _obj)
         {

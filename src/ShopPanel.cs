@@ -101,9 +101,9 @@ public class ShopPanel : UIBase
 		}
 		// The ad is shown only when the caller returns exactly 1; the analytics event is logged on
 		// every open.
-		if(SingletonNoMono<SystemCaller>.Instance.IsAdvTableScreen() == 1)
-			SingletonNoMono<SystemCaller>.Instance.ShowAdvTableScreen ("1002");
-		SingletonNoMono<SystemCaller>.Instance.OnEvent ( "商城-按钮点击" , "Shop_BtnClick" , "Shop_BtnClick");
+		if(SystemCaller.Instance.IsAdvTableScreen() == 1)
+			SystemCaller.Instance.ShowAdvTableScreen ("1002");
+		SystemCaller.Instance.OnEvent ( "商城-按钮点击" , "Shop_BtnClick" , "Shop_BtnClick");
 	}
 
 	public void ShowSkinUI()

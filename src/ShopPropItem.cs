@@ -42,10 +42,10 @@ public class ShopPropItem : MonoBehaviour {
             case 0:
                 // When the ad path reports 1 the reward is left to the ad callback; coins are
                 // granted here only on the fallback path.
-                if(SingletonNoMono<SystemCaller>.Instance.IsAdvCallBack() ==1)
+                if(SystemCaller.Instance.IsAdvCallBack() ==1)
                 {
-                    SingletonNoMono<SystemCaller>.Instance.ShowAdvCallBack("1002");
-                    SingletonNoMono<SystemCaller>.Instance.OnEvent("免费金币-广告按钮点击", "AdCoin_AdsClick", "AdCoin_AdsClick");
+                    SystemCaller.Instance.ShowAdvCallBack("1002");
+                    SystemCaller.Instance.OnEvent("免费金币-广告按钮点击", "AdCoin_AdsClick", "AdCoin_AdsClick");
                 }
                 else
                 {
@@ -74,7 +74,7 @@ public class ShopPropItem : MonoBehaviour {
                     PlayerData.Instance.pLogin = 0;
                     PlayerData.Instance.Save();
                     ((GetPanel)UIManage.Instance.GetPanel("GetPanel")).ShowMoney(200);
-                    SingletonNoMono<SystemCaller>.Instance.OnEvent("每日福利-按钮点击", "SignCoin_BtnClick", "SignCoin_BtnClick");
+                    SystemCaller.Instance.OnEvent("每日福利-按钮点击", "SignCoin_BtnClick", "SignCoin_BtnClick");
                 }
                 break;
             case 2:

@@ -142,9 +142,9 @@ public class ShopSkinItem : MonoBehaviour {
         {
             // When this returns 1, the ad is shown and the unlock is left to the ad callback;
             // otherwise the skin is unlocked straight away.
-            if (SingletonNoMono<SystemCaller>.Instance.IsAdvCallBack() == 1)
+            if (SystemCaller.Instance.IsAdvCallBack() == 1)
             {
-                SingletonNoMono<SystemCaller>.Instance.ShowAdvCallBack("1003");
+                SystemCaller.Instance.ShowAdvCallBack("1003");
             }
             else
             {
@@ -155,7 +155,7 @@ public class ShopSkinItem : MonoBehaviour {
             }
 
             // The click event is logged whichever branch ran.
-            SingletonNoMono<SystemCaller>.Instance.OnEvent("皮肤广告-“解锁”按钮点击", "Skin_AdsClick", "Skin_AdsClick");
+            SystemCaller.Instance.OnEvent("皮肤广告-“解锁”按钮点击", "Skin_AdsClick", "Skin_AdsClick");
         }
 
         //使用
