@@ -77,7 +77,7 @@ public class AIIconItem : MonoBehaviour
 
     private Vector2 WorldToUIPos(Camera _camera, Vector3 _worldPos)
     {
-        Vector2 viewpos = (Vector2)_camera.WorldToScreenPoint(_worldPos);
+        Vector2 viewpos = _camera.WorldToScreenPoint(_worldPos);
         Vector2 uipos;
 
         // Converts through the UI camera into GamePanel's local space, which is the space the

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -57,7 +56,7 @@ public class DancePanel : UIBase
         {
             // Destroy the previous preview model so repeated Show calls never stack copies under
             // the 3D anchor.
-            UnityEngine.Object.Destroy(m_playeroObj);
+            Destroy(m_playeroObj);
         }
 
         m_playeroObj = UIShowPlayerMgr.Instance.CreatePlayer(PlayerData.Instance.pSkin);

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -96,7 +95,7 @@ public class EndPanel : UIBase
 
         if(m_playeroObj != null)
         {
-            UnityEngine.Object.Destroy(m_playeroObj);
+            Destroy(m_playeroObj);
         }
 
         m_playeroObj = UIShowPlayerMgr.Instance.CreatePlayer(PlayerData.Instance.pSkin);

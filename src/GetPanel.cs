@@ -129,7 +129,7 @@ public class GetPanel : UIBase {
         m_iconImage.SetNativeSize();
 
         m_iconRT.sizeDelta = m_iconRT.sizeDelta * 1.3f;
-        m_textIconName.text = m_strArySkinName[_id]; ;
+        m_textIconName.text = m_strArySkinName[_id];
     }
 
     public void ShowBoat(int _id)

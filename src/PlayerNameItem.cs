@@ -55,10 +55,9 @@ public class PlayerNameItem : MonoBehaviour
 
 
         // 世界坐标转为ui坐标
-        Vector2 pos = new Vector2();
         // The player is projected by the game camera, then converted into the game panel's space
         // through the UI camera. Using one camera for both steps would misplace the tag.
-        pos = WorldToUIPos(CameraMgr.Instance.pCamera, m_playerBase.GetNamePoint());
+        Vector2 pos = WorldToUIPos(CameraMgr.Instance.pCamera, m_playerBase.GetNamePoint());
 
         m_rectTrans.anchoredPosition3D = new Vector3(pos.x,pos.y,0.0f);
 

@@ -37,7 +37,7 @@ public class UIBase : MonoBehaviour
     protected Vector2 WorldToUIPos(Camera _camera,Vector3 _worldPos)
     {
         //场景世界坐标转屏幕坐标  
-        Vector2 temp = (Vector2)_camera.WorldToScreenPoint(_worldPos);
+        Vector2 temp = _camera.WorldToScreenPoint(_worldPos);
         Vector2 tempPos = new Vector2();
         //屏幕坐标系转UGUI的anchoredPosition坐标系  
         RectTransformUtility.ScreenPointToLocalPointInRectangle(GetComponent<RectTransform>(), temp, UIManage.Instance.pCamera2D, out tempPos);
