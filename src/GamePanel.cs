@@ -219,10 +219,10 @@ public class GamePanel : UIBase
         itemObj.transform.SetParent(m_playerNameParent);
         itemObj.transform.localScale = Vector3.one;
 
-        PlayerNameItem PlayerNameItem = itemObj.GetComponent<PlayerNameItem>();
-        PlayerNameItem.m_playerBase = _playerBase;
-        PlayerNameItem.m_gamePanel = this;
-        m_lstPlayerNameItem.Add(PlayerNameItem);
+        PlayerNameItem playerNameItem = itemObj.GetComponent<PlayerNameItem>();
+        playerNameItem.m_playerBase = _playerBase;
+        playerNameItem.m_gamePanel = this;
+        m_lstPlayerNameItem.Add(playerNameItem);
     }
 
     // 复活时重新显示土著名牌

@@ -107,13 +107,13 @@ public class JoystickThumb : MonoBehaviour {
                 // 射线判断点击者是否是当前联动摇杆
                 if (RayCheck(touch.position) == true)
                 {
-                    Vector2 anchoredPosition3Dtt;
+                    Vector2 touchPos;
 
-                    RectTransformUtility.ScreenPointToLocalPointInRectangle(UIManage.Instance.pCanvasRT, touch.position, UIManage.Instance.pCanvas.worldCamera, out anchoredPosition3Dtt);
+                    RectTransformUtility.ScreenPointToLocalPointInRectangle(UIManage.Instance.pCanvasRT, touch.position, UIManage.Instance.pCanvas.worldCamera, out touchPos);
                     
                     // The thumb jumps to the touch point before OnPress so that point becomes the
                     // new center.
-                    m_myRT.anchoredPosition3D = anchoredPosition3Dtt;
+                    m_myRT.anchoredPosition3D = touchPos;
 
                     OnPress(true);
                 }
@@ -133,21 +133,21 @@ public class JoystickThumb : MonoBehaviour {
                 {
                     
 
-                    Vector2 anchoredPosition3Dt;
+                    Vector2 touchPos;
 
-                    RectTransformUtility.ScreenPointToLocalPointInRectangle(UIManage.Instance.pCanvasRT, touch.position, UIManage.Instance.pCanvas.worldCamera, out anchoredPosition3Dt);
+                    RectTransformUtility.ScreenPointToLocalPointInRectangle(UIManage.Instance.pCanvasRT, touch.position, UIManage.Instance.pCanvas.worldCamera, out touchPos);
 
                     
 
-                    m_myRT.anchoredPosition3D = anchoredPosition3Dt;
+                    m_myRT.anchoredPosition3D = touchPos;
 
                    
-                    Vector3 telocalPosition = (m_myRT.anchoredPosition3D - m_center);
+                    Vector3 offset = m_myRT.anchoredPosition3D - m_center;
 
                     // Screen Y maps to world Z. The vector is not normalized or clamped to
                     // m_fRadius, so a 60,80 offset gives a length of 100 and larger drags give
                     // larger values.
-                    Vector3 dirV3 = new Vector3(telocalPosition.x, 0.0f, telocalPosition.y);
+                    Vector3 dirV3 = new Vector3(offset.x, 0.0f, offset.y);
 
 
                     m_dir = dirV3;

@@ -53,7 +53,7 @@ public class LoadingPanel : UIBase
         {
             m_zgObj.SetActive(true);
 
-            List<string> m_listUrl = new List<string>
+            List<string> lstUIName = new List<string>
             {
                 "MainPanel",
                 "GamePanel",
@@ -74,7 +74,7 @@ public class LoadingPanel : UIBase
             };
 
 
-            StartCoroutine(UIManage.Instance.ILoadResPanel(m_listUrl));
+            StartCoroutine(UIManage.Instance.ILoadResPanel(lstUIName));
         }
         else // 切换场景
         {

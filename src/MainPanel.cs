@@ -482,8 +482,8 @@ public class MainPanel : UIBase
 
         if (m_iLastBoatID != m_iBoatID)
         {
-            List<int> pSkinUnlock = PlayerData.Instance.GetBoatUnlock();
-            switch (pSkinUnlock[m_iBoatID])
+            List<int> pBoatUnlock = PlayerData.Instance.GetBoatUnlock();
+            switch (pBoatUnlock[m_iBoatID])
             {
                 case 0:
                     HideBoatBtn();

@@ -90,8 +90,8 @@ public class UICommunicator : MonoBehaviour {
                 break;
             case "1006":
                 {
-                    EndPanel rf = (EndPanel)UIManage.Instance.GetPanel("EndPanel");
-                    rf.AdvCallBack();
+                    EndPanel ep = (EndPanel)UIManage.Instance.GetPanel("EndPanel");
+                    ep.AdvCallBack();
                  
                 }
                 break;
