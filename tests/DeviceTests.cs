@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 8: messages from the device side, the back key, saving and focus.</summary>
+/// <summary>Messages from the device side, the back key, saving and focus.</summary>
 public class DeviceTests : EndFixture
 {
     void Send(string code) { Run("send UICommunicator ADCallBack " + code); }

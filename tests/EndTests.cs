@@ -53,7 +53,7 @@ public abstract class EndFixture : GameFixture
     }
 }
 
-/// <summary>Issue 7: sinking, reviving, and the end of a match.</summary>
+/// <summary>Sinking, reviving, and the end of a match.</summary>
 public class EndTests : EndFixture
 {
     static PlayerNameItem Tag(PlayerBase b) =>

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 5: power-ups before a match (SelectPropPanel) and the matching lobby.</summary>
+/// <summary>Power-ups before a match (SelectPropPanel) and the matching lobby.</summary>
 public class LobbyTests : GameFixture
 {
     const string PROPS = "SelectPropPanel/BG1/PropParent/Prop";

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 6: the match, from the lobby, driven by frames, touches and the engine's trigger overlaps.</summary>
+/// <summary>The match, from the lobby, driven by frames, touches and the engine's trigger overlaps.</summary>
 public class MatchTests : GameFixture
 {
     static Player P => PlayerCreateMgr.Instance.pPlayer;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4: the shop, the dances and the reward pop-ups.</summary>
+/// <summary>The shop, the dances and the reward pop-ups.</summary>
 public class ShopTests : GameFixture
 {
     const string PROP = "ShopPanel/BG1/PropParent/Prop", SKIN = "ShopPanel/BG1/SkinParent/Skin",

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 2: the start-up reaches the main menu with every panel loaded.</summary>
+/// <summary>The start-up reaches the main menu with every panel loaded.</summary>
 public class StartupTest : GameFixture
 {
     static readonly string[] PANELS = { "MainPanel", "GamePanel", "RevivePanel", "EndPanel", "MatchingPanel",
